@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class CFX_Demo_RandomDirectionTranslate : MonoBehaviour {
+
+	public float speed = 30;
+	public Vector3 baseDir = Vector3.zero;
+	public Vector3 axis = Vector3.forward;
+	private Vector3 dir;
+	public bool gravity;
+
+	void Start() {
+		dir = new Vector3(Random.Range(0f, 360f), Random.Range(0f, 360f), Random.Range(0f, 360f)).normalized;
+		dir.Scale(axis);
+		dir += baseDir;
+	}
+
+	void Update() {
+		transform.Translate(dir * speed * Time.deltaTime);
+		if(gravity) transform.Translate(Physics.gravity * Time.deltaTime);
+	}
+}

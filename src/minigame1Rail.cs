@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class minigame1Rail : MonoBehaviour {
+    public bool flag;
+}
