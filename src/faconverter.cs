@@ -4,6 +4,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using System.Collections;
 
 public class faconverter : MonoBehaviour
 {
