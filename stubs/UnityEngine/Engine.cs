@@ -47,6 +47,14 @@ namespace UnityEngine
 
 		internal static void RequestScene(string name) { pendingScene = name; }
 
+		/// <summary>Takes an object and its children out of the scene: a prefab that Instantiate copies.</summary>
+		public static GameObject MakePrefab(GameObject g)
+		{
+			objects.Remove(g);
+			foreach (Transform child in g.transform.children) MakePrefab(child.gameObject);
+			return g;
+		}
+
 		/// <summary>Runs one frame: physics, Start, Update, coroutines, timers, then pending destroys.</summary>
 		public static void Step()
 		{
