@@ -71,7 +71,8 @@ public static partial class Scene
 		Shop(shop);
 		tasks.hamCTRL = ham; tasks.gameCTRL = game;
 		tut.gameCTRL = game; tut.camCTRL = cam; tut.hamCTRLl = ham;
-		tut.tuts = Objects(26, "tutorialManager.tuts", tut.transform, false, true);
+		tut.mainTutorial = Panel("tutorialManager.mainTutorial", tut.transform);
+		tut.tuts = Objects(26, "tutorialManager.tuts", tut.mainTutorial.transform, false, true);
 		tut.HideList = Objects(8, "tutorialManager.HideList", tut.transform, true, true);
 		Online(leader, gift, backtory, game);
 		MiniGames(mini, cam, game);
@@ -85,6 +86,9 @@ public static partial class Scene
 		ham.uiOffer_Workers = Panel("hamburgerManager.uiOffer_Workers", ham.transform, true);
 		ham.uiDayChange = Panel("hamburgerManager.uiDayChange", ham.transform);
 		ham.rushPupup = Panel("hamburgerManager.rushPupup", ham.transform);
+		ham.chooseWorkshop = Panel("hamburgerManager.chooseWorkshop", ham.transform);
+		ham.chooseNewWorkshop = Panel("hamburgerManager.chooseNewWorkshop", ham.transform);
+		ham.taskPupUp = Panel("hamburgerManager.taskPupUp", ham.transform).AddComponent<taskSlotManager>();
 		ham.uiShopResource = Panel("hamburgerManager.uiShopResource", ham.transform);
 		shop.ShopPicker = Panel("shopSlotManager.ShopPicker", shop.transform);
 		gift.giftWindow = Panel("giftManager.giftWindow", gift.transform);
@@ -160,6 +164,14 @@ public static partial class Scene
 		game.sfx = Blanks<AudioClip>(13, "sfx");
 		game.colors = new[] { Color.white, Color.red };
 		game.locksList = Objects(8, "gameManager.locksList", game.transform, true, true);
+		int[] lockLevels = { 10, 12, 15, 35, 25, 25, 25, 40 };
+		string[] lockNames = { "رستوران", "درمانگاه", "باشگاه", "سلمونی", "ذوب آهن", "دوچرخه سازی", "رنگرزی فلز", "گلخانه" };
+		for (int i = 0; i < 8; i++)
+		{
+			lockManager lm = game.locksList[i].AddComponent<lockManager>();
+			lm.startLevel = lockLevels[i];
+			lm.nameFa = lockNames[i];
+		}
 		game._freeTasks = Enumerable.Range(0, 14).Select(v => new gameManager.freeTasks
 		{
 			name = "view" + v,
@@ -305,12 +317,13 @@ public static partial class Scene
 		ham.sfx = game.sfx;
 		ham.volumeIcon = Blanks<Sprite>(2, "volume");
 		ham.sprHelps = Blanks<Sprite>(5, "help");
-		ham.txtResources = Children<Text>(16, "hamburgerManager.txtResources", ham.uiShopResource.transform);
+		ham.uiResource = Panel("hamburgerManager.uiResource", ham.transform);
+		ham.txtResources = Children<Text>(16, "hamburgerManager.txtResources", ham.uiResource.transform);
 		ham.btnBuySpecials = Children<Button>(3, "hamburgerManager.btnBuySpecials", ham.transform);
 		ham.uiConfirmRest_questions = Objects(4, "hamburgerManager.uiConfirmRest_questions", ham.transform, false, true);
 		ham.spacialTiks = Objects(3, "hamburgerManager.spacialTiks", ham.transform, false, true);
-		ham.chooseJobButtons = JobButtons("hamburgerManager.chooseJobButtons", ham.transform);
-		ham.changeJobButtons = JobButtons("hamburgerManager.changeJobButtons", ham.transform);
+		ham.chooseJobButtons = JobButtons("hamburgerManager.chooseJobButtons", ham.chooseWorkshop.transform);
+		ham.changeJobButtons = JobButtons("hamburgerManager.changeJobButtons", ham.chooseNewWorkshop.transform);
 
 		GameObject pupup = Panel("hamburgerManager.workerPupup", ham.transform);
 		workerSlotManager big = pupup.AddComponent<workerSlotManager>();

@@ -24,10 +24,11 @@ public static class World
 	}
 
 	/// <summary>A later start of the app: game time and the scene anew, PlayerPrefs read from the file.</summary>
-	public static void Restart(int seed = 1)
+	public static void Restart(Action whileAway = null, int seed = 1)
 	{
 		Engine.Quit();
 		PlayerPrefs.Reload();
+		whileAway?.Invoke();
 		Start(seed);
 	}
 
@@ -62,5 +63,30 @@ public static class World
 	public static void NoErrors()
 	{
 		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors.Select(e => e.ToString())));
+	}
+}
+
+public static class Play
+{
+	/// <summary>A new game with the tutorial skipped (menu button 67), so the game saves from now on.</summary>
+	public static void SkipTutorial()
+	{
+		World.NewGame();
+		World.Do("wait 1", "call hamburgerManager.uiChange 25", "call hamburgerManager.uiChange 67", "wait 1");
+	}
+
+	/// <summary>Job 4's path: workers list tab, offers (-40), first offer, workshop, insurance, hire.</summary>
+	public static void Hire(int workshop, int insure)
+	{
+		World.Do("call hamburgerManager.uiChange 3", "call hamburgerManager.uiChange 4", "call offerSlotManager.OnClick",
+			"call gameManager.chooseWorkshop " + workshop, "call gameManager.chooseInsure " + insure, "call hamburgerManager.uiChange 6");
+	}
+
+	/// <summary>Sets the coins the way the game keeps them consistent with secureC.</summary>
+	public static void SetCoins(int coins)
+	{
+		gameManager game = World.Game;
+		game.resources[0] = coins;
+		game.secureC = coins * 3 + 27;
 	}
 }
