@@ -652,7 +652,7 @@ public class hamburgerManager : MonoBehaviour {
 		}
 
 
-		if (workerSelected.state == worker.stateEnum.rest || workerSelected.state == worker.stateEnum.hurt) {
+		if (workerClass.state == worker.stateEnum.rest || workerClass.state == worker.stateEnum.hurt) {
 			return;
 		}
 		uiFireWorkerAlarm.SetActive (false);
@@ -872,7 +872,7 @@ public class hamburgerManager : MonoBehaviour {
 			workers [i].calculateMental ();
 			slotsCTRL [i].Mental.sprite = workers [i].mentalIcon.sprite;
 			slotsCTRL [i].jobName.text = Fa.faConvert(gameCTRL.factory_name [(int)workers [i].workshop]);
-			slotsCTRL [i].healthBar.fillAmount =	 workers [i].healthRate/100;
+			slotsCTRL [i].healthBar.fillAmount =	 workers [i].healthRate/100f;
 		}
 		StartCoroutine (refreshMental ());
 	}

@@ -90,3 +90,18 @@ public static class Play
 		game.secureC = coins * 3 + 27;
 	}
 }
+
+public static class Screen
+{
+	/// <summary>Where a world point shows on the screen (the stand-in camera's straight projection).</summary>
+	public static string Tap(Vector3 world)
+	{
+		Camera cam = Camera.main;
+		Vector3 d = world - cam.transform.position;
+		float x = UnityEngine.Screen.width / 2f + Vector3.Dot(d, cam.transform.right) / cam.unitsPerPixel;
+		float y = UnityEngine.Screen.height / 2f + Vector3.Dot(d, cam.transform.up) / cam.unitsPerPixel;
+		string at = ((int)x) + " " + ((int)y);
+		World.Do("mouse " + at + " down", "wait 0.1", "mouse " + at + " up", "wait 0.1");
+		return at;
+	}
+}
