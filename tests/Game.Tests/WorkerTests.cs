@@ -72,7 +72,7 @@ public class WorkerTests
 		Assert.False(World.Shows("panel hamburgerManager.workerPupup"));
 		Assert.Null(World.Get<camManager>().folowTarget);
 		World.Do("wait 1");
-		Screen.Tap(hired.transform.position + new Vector3(0, 1, 0));
+		Screen.Tap(hired.transform.position + new Vector3(0, 0.3f, 0));
 		Assert.True(World.Shows("panel hamburgerManager.workerPupup"));
 		World.NoErrors();
 	}
