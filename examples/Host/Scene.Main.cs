@@ -76,6 +76,8 @@ public static partial class Scene
 		tut.HideList = Objects(8, "tutorialManager.HideList", tut.transform, true, true);
 		Online(leader, gift, backtory, game);
 		MiniGames(mini, cam, game);
+		leader.waterCTRL = cam.waterGame.GetComponent<waterManager>();
+		leader.eggCTRL = cam.eggGame.GetComponent<eggManager>();
 		Parts(cam);
 		FillBlanks(activeBlanks);
 	}
