@@ -408,7 +408,7 @@ public static partial class Scene
 		gift.backCTRL = backtory; gift.gameCTRL = game;
 		gift.giftMessages = new[] { "لطفا صبر کنید", "کد اشتباه است", "ارتباط با سرور برقرار نشد", "این کد قبلا استفاده شده", "هدیه دریافت شد", "سکه" };
 		leader.gameCTRL = game; leader.backMan = backtory;
-		leader.sprProfile_iconM = Blanks<Sprite>(10, "profile_m");
+		leader.sprProfile_iconM = Blanks<Sprite>(70, "profile_m");
 		leader.sprProfile_iconF = Blanks<Sprite>(10, "profile_f");
 		leader.board_profile_icon = UI("leaderManager.board_profile_icon", leader.uiLeader.transform).AddComponent<Button>();
 		leader.board_profile_icon.gameObject.AddComponent<Image>();
