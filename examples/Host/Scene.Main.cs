@@ -220,6 +220,7 @@ public static partial class Scene
 		w.mentalIconList = Blanks<Sprite>(11, "mentalIcon");
 		w.restSprites = Blanks<Sprite>(3, "rest");
 		w.extingParticle = Obj("extinguish", g.transform).AddComponent<ParticleSystem>();
+		w.extingParticle.playOnAwake = false;
 		Obj("billboard", g.transform, 0, 2.2f, 0).AddComponent<uiBillboard>();
 		return g;
 	}
@@ -228,7 +229,7 @@ public static partial class Scene
 	{
 		game.factories = new machinManager[Workshops + 1];
 		GameObject flame = Prefab(Obj("flame"));
-		flame.AddComponent<ParticleSystem>().Play();
+		flame.AddComponent<ParticleSystem>().loop = true;
 		List<firePoint> allFire = new List<firePoint>();
 		for (int i = 1; i <= Workshops; i++)
 		{
@@ -275,6 +276,7 @@ public static partial class Scene
 			man.body = Obj("body", man.transform).transform;
 			man.items = Objects(6, "item", man.transform, false);
 			man.extingParticle = Obj("extinguish", man.transform).AddComponent<ParticleSystem>();
+		man.extingParticle.loop = true;
 			fireManager ext = Add<fireManager>("extinguisher" + i, null, x + 5, 0.5f, 0);
 			ext.tag = "tExtinguisher";
 			ext.gameObject.AddComponent<BoxCollider>();
@@ -349,7 +351,7 @@ public static partial class Scene
 		task.AddComponent<taskSlotManager>().tik = Objects(1, "tik", task.transform, false);
 		ham.taskMiniSlot = task;
 		GameObject spawn = Prefab(Obj("part_Spawn"));
-		spawn.AddComponent<ParticleSystem>().Play();
+		spawn.AddComponent<ParticleSystem>();
 		spawn.AddComponent<CFX_AutoDestructShuriken>();
 		ham.part_Spawn = spawn;
 		GameObject fireworks = Prefab(Obj("fireworks"));
@@ -358,7 +360,7 @@ public static partial class Scene
 		for (int k = 0; k < 3; k++)
 		{
 			GameObject spark = Obj("spark" + k, fireworks.transform);
-			spark.AddComponent<ParticleSystem>().Play();
+			spark.AddComponent<ParticleSystem>().lifetime = 2;
 			spark.AddComponent<CFX_AutoDestructShuriken>();
 			spark.AddComponent<CFX_Demo_RandomDir>();
 			spark.AddComponent<CFX_Demo_RandomDirectionTranslate>().gravity = true;
@@ -444,6 +446,7 @@ public static partial class Scene
 
 		dyeParticle_ctrl dye = Add<dyeParticle_ctrl>("dyeRail", null, ViewX(3), 0, 2);
 		dye.partSystem = Obj("dyeParticles", dye.transform).AddComponent<ParticleSystem>();
+		dye.partSystem.loop = true;
 		dye.mat_dye_rail = new Material { name = "mat_dye_rail" };
 
 		renque order = Add<renque>("armsAndBody", null, ViewX(1), 0, 2);

@@ -49,6 +49,8 @@ public static partial class Scene
 		mini.colorActive = Color.green;
 		mini.colorDefault = Color.white;
 		mini.particle = Obj("sawdust", root).AddComponent<ParticleSystem>();
+		mini.particle.loop = true;
+		mini.particle.playOnAwake = false;
 	}
 
 	static void Pool(minigames mini, Transform root)
@@ -137,7 +139,7 @@ public static partial class Scene
 		eggs.eggs = Objects(3, "eggManager.eggs", root, true, true);
 		eggs.finishScreen = Panel("eggManager.finishScreen", root);
 		GameObject poof = Prefab(Obj("poof"));
-		poof.AddComponent<ParticleSystem>().Play();
+		poof.AddComponent<ParticleSystem>();
 		poof.AddComponent<CFX_AutoDestructShuriken>();
 		eggs.poofParticle = poof;
 	}
@@ -169,8 +171,8 @@ public static partial class Scene
 		floorManager fm = floor.AddComponent<floorManager>();
 		fm.waterCTRL = water;
 		GameObject splash = Prefab(Obj("splash"));
-		splash.AddComponent<ParticleSystem>().Play();
-		splash.AddComponent<CFX_AutoDestructShuriken>();
+		splash.AddComponent<ParticleSystem>();
+		splash.AddComponent<CFX_AutoDestructShuriken>().OnlyDeactivate = true;
 		fm.spl = splash;
 	}
 }

@@ -94,17 +94,29 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Emits for duration seconds after Play (for ever when it loops, from activation when it
+	/// plays on awake); its particles stay alive lifetime seconds after the emission ends.</summary>
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying;
-		/// <summary>How long a played system keeps particles alive; 0 means it dies as soon as it stops.</summary>
+		public bool playOnAwake = true;
+		public bool loop;
+		public float duration = 1;
 		public float lifetime = 1;
-		float aliveUntil;
 		public bool enableEmission = true;
+		bool playing, played;
+		float playStart, stopTime;
+
+		internal override void Awaken() { if (playOnAwake) Play(); }
+		public bool isPlaying { get { return playing && (loop || Time.time < playStart + duration); } }
 		public void Play() { Play(true); }
-		public void Play(bool withChildren) { isPlaying = true; aliveUntil = float.MaxValue; }
-		public void Stop() { if (isPlaying) aliveUntil = Time.time + lifetime; isPlaying = false; }
-		public bool IsAlive(bool withChildren) { return isPlaying || Time.time < aliveUntil; }
+		public void Play(bool withChildren) { playing = played = true; playStart = Time.time; }
+		public void Stop() { if (isPlaying) stopTime = Time.time; else if (playing) stopTime = playStart + duration; playing = false; }
+		public bool IsAlive(bool withChildren)
+		{
+			if (!played) return false;
+			if (playing) return loop || Time.time < playStart + duration + lifetime;
+			return Time.time < stopTime + lifetime;
+		}
 	}
 
 	public class AudioSource : Behaviour

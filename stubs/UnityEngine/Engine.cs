@@ -143,7 +143,9 @@ namespace UnityEngine
 
 		internal static void Wake(Component c)
 		{
-			if (!(c is MonoBehaviour mb) || c.destroyed || !c.gameObject.activeInHierarchy) return;
+			if (c.destroyed || !c.gameObject.activeInHierarchy) return;
+			if (!c.awakened) { c.awakened = true; c.Awaken(); }
+			if (!(c is MonoBehaviour mb)) return;
 			if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
 			if (mb.enabled && !mb.destroyed) Call(mb, "OnEnable");
 		}

@@ -176,6 +176,9 @@ namespace UnityEngine
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
+		internal bool awakened;
+		/// <summary>What an engine component does when its object first becomes active.</summary>
+		internal virtual void Awaken() { }
 	}
 
 	public class Behaviour : Component
