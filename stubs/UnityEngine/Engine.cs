@@ -137,7 +137,7 @@ namespace UnityEngine
 					if (c is MonoBehaviour mb)
 					{
 						if (mb.enabled && mb.awoken) Call(mb, "OnDisable");
-						StopCoroutines(mb, null);
+						StopCoroutines(mb);
 					}
 		}
 
@@ -180,24 +180,24 @@ namespace UnityEngine
 			Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name = null)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (owner.destroyed || !owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, name = name };
+			Coroutine co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Advance(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string name)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines)
-				if (co.owner == (object)owner && (name == null || co.name == name)) co.done = true;
+				if (co.owner == (object)owner) co.done = true;
 		}
 
 		static bool Ready(Coroutine co)
@@ -263,7 +263,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal string name;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal int frame;
 		internal double resumeAt;
@@ -294,7 +293,6 @@ namespace UnityEngine
 		public static Action<string> output = s => Console.Error.WriteLine(s);
 		public static bool developerConsoleVisible;
 		public static void Log(object message) { output("[log] " + message); }
-		public static void LogWarning(object message) { output("[warning] " + message); }
 		public static void LogError(object message) { output("[error] " + message); }
 	}
 
@@ -341,7 +339,6 @@ namespace UnityEngine
 	{
 		static readonly System.Text.Json.JsonSerializerOptions options = new System.Text.Json.JsonSerializerOptions { IncludeFields = true };
 		public static T FromJson<T>(string json) { return System.Text.Json.JsonSerializer.Deserialize<T>(json, options); }
-		public static string ToJson(object obj) { return System.Text.Json.JsonSerializer.Serialize(obj, obj.GetType(), options); }
 	}
 
 	/// <summary>PlayerPrefs kept in the file that the environment variable PLAYERPREFS_FILE names
@@ -382,7 +379,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out var v) && v.ValueKind == System.Text.Json.JsonValueKind.String ? v.GetString() : defaultValue;
 		}
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
 		public static void Save() { System.IO.File.WriteAllText(FilePath, System.Text.Json.JsonSerializer.Serialize(Values)); }
 		/// <summary>Forgets what is in memory, so the next read loads the file again (a new start).</summary>

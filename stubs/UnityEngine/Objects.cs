@@ -143,7 +143,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
 		public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> list = new List<T>();
@@ -155,11 +154,6 @@ namespace UnityEngine
 			if (!includeInactive && !t.gameObject.activeInHierarchy) return;
 			list.AddRange(t.gameObject.GetComponents<T>());
 			foreach (Transform child in t.children.ToList()) Collect(child, list, includeInactive);
-		}
-
-		public static GameObject Find(string name)
-		{
-			return Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
 		}
 	}
 
@@ -174,7 +168,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 		internal bool awakened;
 		/// <summary>What an engine component does when its object first becomes active.</summary>
@@ -198,7 +191,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled { get { return on && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -209,10 +201,8 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName)
 		{
 			MethodInfo m = Engine.Method(GetType(), methodName, 0);
-			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
+			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
 		}
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 

@@ -27,7 +27,7 @@ namespace UnityEngine
 	{
 		public static Vector3 mousePosition;
 		static Vector3 lastMouse;
-		static bool button, buttonDown, buttonUp;
+		static bool button, buttonDown;
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static float scroll;
 
@@ -36,15 +36,12 @@ namespace UnityEngine
 		{
 			mousePosition = position;
 			if (pressed == true && !button) buttonDown = true;
-			if (pressed == false && button) buttonUp = true;
 			if (pressed.HasValue) button = pressed.Value;
 		}
 		public static void PressKey(KeyCode key) { keysDown.Add(key); }
 		public static void Scroll(float amount) { scroll = amount; }
 
 		public static bool GetMouseButton(int b) { return b == 0 && button; }
-		public static bool GetMouseButtonDown(int b) { return b == 0 && buttonDown; }
-		public static bool GetMouseButtonUp(int b) { return b == 0 && buttonUp; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? scroll : 0f; }
 		public static int touchCount { get { return button ? 1 : 0; } }
@@ -61,7 +58,7 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
-			buttonDown = buttonUp = false;
+			buttonDown = false;
 			keysDown.Clear();
 			scroll = 0;
 			lastMouse = mousePosition;
@@ -238,8 +235,6 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public float angularVelocity;
 		public float mass = 1;
-		public float gravityScale = 1;
-		public bool isKinematic;
 		public Vector2 centerOfMass;
 		public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
 		/// <summary>A force acts for one physics step of 0.02 s, as ForceMode2D.Force does.</summary>
@@ -257,9 +252,8 @@ namespace UnityEngine
 			List<Collider2D> colliders = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
 			foreach (Rigidbody2D rb in Object.FindObjectsOfType<Rigidbody2D>())
 			{
-				if (rb.isKinematic) continue;
 				Vector2 before = rb.position;
-				rb.velocity += gravity * rb.gravityScale * dt;
+				rb.velocity += gravity * dt;
 				rb.position = before + rb.velocity * dt;
 				Collider2D own = rb.GetComponent<Collider2D>();
 				if (own == null || own.isTrigger || rb.velocity.y > 0) continue;

@@ -91,6 +91,9 @@ public class StartTests
 		float zoom = cam.zoomCurrent;
 		World.Do("scroll 1", "wait 1");
 		Assert.True(cam.zoomCurrent > zoom + 1);
+		World.Do("mouse 1000 700 down", "wait 0.05", "mouse 1000 700 up", "wait 0.05", "mouse 1000 700 down", "wait 0.05", "mouse 1000 700 up", "wait 1");
+		Assert.Equal(cam.camLimitMinFactory[2].y + 6, cam.goCameraRoot.transform.position.y, 1);
+		Assert.Equal(-10f, cam.zoomCurrent, 0);
 
 		World.Do("key Escape", "wait 0.5");
 		Assert.Equal(0, cam.viewid);
