@@ -90,13 +90,6 @@ namespace Spine
 		public int boneIndex;
 		public TranslateTimeline(int frameCount) : base(frameCount) { frames = new float[frameCount * 3]; }
 
-		public void SetFrame(int frameIndex, float time, float x, float y)
-		{
-			frames[frameIndex * 3] = time;
-			frames[frameIndex * 3 + 1] = x;
-			frames[frameIndex * 3 + 2] = y;
-		}
-
 		public override void Apply(Skeleton skeleton, float lastTime, float time, ExposedList<Event> firedEvents, float alpha)
 		{
 			if (time < frames[0]) return;

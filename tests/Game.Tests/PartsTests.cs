@@ -46,8 +46,7 @@ public class PartsTests
 		Bone bone = skeleton.bones.Items[0];
 
 		ScaleTimeline scale = new ScaleTimeline(2);
-		scale.SetFrame(0, 1, 1, 1);
-		scale.SetFrame(1, 2, 2, 3);
+		scale.frames = new float[] { 1, 1, 1, 2, 2, 3 };
 		scale.Apply(skeleton, 0, 5, null, 0.5f);
 		Assert.Equal(1.5f, bone.scaleX, 4);
 		Assert.Equal(2 + (6 - 2) * 0.5f, bone.scaleY, 4);
@@ -58,8 +57,7 @@ public class PartsTests
 		Assert.Equal(1.25f, bone.scaleX, 4);
 
 		ShearTimeline shear = new ShearTimeline(2);
-		shear.SetFrame(0, 0, 0, 0);
-		shear.SetFrame(1, 1, 5, 4);
+		shear.frames = new float[] { 0, 0, 0, 1, 5, 4 };
 		shear.Apply(skeleton, 0, 3, null, 1);
 		Assert.Equal(15f, bone.shearX, 4);
 		Assert.Equal(4f, bone.shearY, 4);

@@ -55,6 +55,23 @@ public class StartTests
 	}
 
 	[Fact]
+	public void Pausing_after_four_seconds_saves_and_coming_back_reloads_the_factories()
+	{
+		Play.SkipTutorial();
+		Play.Hire(1, 1);
+		World.Do("wait 3");
+		machinManager m = World.Game.factories[1];
+		m.uiClass.totalProduct = 7;
+		Engine.Pause(true);
+		Assert.Equal(7, PlayerPrefsX.GetIntArray("pro")[0]);
+		m.uiClass.totalProduct = 3;
+		Engine.Pause(false);
+		Assert.Equal(7, m.uiClass.totalProduct);
+		Assert.Single(World.Game.lst_worker);
+		World.NoErrors();
+	}
+
+	[Fact]
 	public void New_game_wipes_the_saves_and_goes_through_the_newgame_scene_back_to_sn1()
 	{
 		Play.SkipTutorial();
