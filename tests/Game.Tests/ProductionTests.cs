@@ -51,6 +51,28 @@ public class ProductionTests
 	}
 
 	[Fact]
+	public void A_pick_raises_a_worker_grade_at_level_one_hundred_and_starts_the_next_workshop_waiting_for_its_resource()
+	{
+		machinManager m = Workshop1WithWorker();
+		gameManager game = World.Game;
+		m.uiClass.totalProduct = 1;
+		game.resources[2] = 0;
+		Play.Hire(2, 1);
+		machinManager next = game.factories[2];
+		Assert.True(next.uiClass.stop);
+		worker w = game.lst_worker[0];
+		w.level = 99;
+		m.uiClass.durationToEnd = 0;
+		int xp = game.levelprogress;
+		World.Do("wait 0.5", "call hamburgerManager.uiChange 17");
+		Assert.Equal((0, 1, worker.stateEnum.happy), (w.level, w.grade, w.state));
+		Assert.Equal(xp + 100 + 5, game.levelprogress);
+		Assert.False(next.uiClass.stop);
+		Assert.Equal(0, game.resources[2]);
+		World.NoErrors();
+	}
+
+	[Fact]
 	public void Away_from_its_view_a_finished_workshop_lights_its_city_button_and_the_autopicker_picks_by_itself()
 	{
 		machinManager m = Workshop1WithWorker();
