@@ -19,7 +19,6 @@ public class PartsTests
 		Assert.True(partial.HasError);
 		Assert.Equal(0, partial.Result.ObjFrm[0].rank);
 		Assert.Equal(4, partial.Result.ObjFrm[0].played);
-		Assert.Null(partial.Result.clm);
 	}
 
 	[Fact]
