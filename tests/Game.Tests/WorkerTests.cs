@@ -91,7 +91,8 @@ public class WorkerTests
 		Assert.Equal(enumClass.workingEnum.furniture, moved.workshop);
 		Assert.Equal((0, 1), (game.factoryWorkerCount[1], game.factoryWorkerCount[2]));
 		Assert.Contains(moved, game.factories[2].uiClass.WF);
-		Assert.True(moved.transform.position.x > Scene.ViewX(2) - 10);
+		Assert.Equal(2, moved.workPoint.machinID);
+		Assert.True(Vector3.Distance(moved.transform.position, moved.workPoint.pos) < 0.25f);
 		moved.state = worker.stateEnum.rest;
 		World.Do("call hamburgerManager.changeJob 1");
 		Assert.Equal(enumClass.workingEnum.furniture, moved.workshop);
