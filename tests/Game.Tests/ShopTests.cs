@@ -108,12 +108,12 @@ public class ShopTests
 		World.Do("call gameManager.chooseInsure 1", "call hamburgerManager.uiChange 6", "wait 1");
 		Assert.Equal(7, tut.tutState);
 		World.Do("wait 15");
-		Screen.Tap(World.Game.lst_worker[0].transform.position + new Vector3(0, 0.3f, 0));
+		Finger.Tap(World.Game.lst_worker[0].transform.position + new Vector3(0, 0.3f, 0));
 		World.Do("wait 3.5");
 		Assert.Equal(8, tut.tutState);
 		World.Do("call hamburgerManager.uiChange 2", "wait 2");
 		Assert.Equal(14, tut.tutState);
-		Screen.Tap(World.Game.factories[1].transform.position);
+		Finger.Tap(World.Game.factories[1].transform.position);
 		World.Do("wait 2");
 		Assert.Equal(15, tut.tutState);
 		for (int i = 0; i < 4 && tut.tutState < 20; i++) World.Do("call hamburgerManager.uiChange 60", "wait 0.1");

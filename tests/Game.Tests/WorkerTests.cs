@@ -55,8 +55,11 @@ public class WorkerTests
 	{
 		Play.SkipTutorial();
 		Play.Hire(1, 2);
-		World.Do("call camManager.factoryChange 1", "wait 12", "call hamburgerManager.uiChange 2");
+		World.Do("call camManager.factoryChange 1", "wait 12");
 		worker hired = World.Game.lst_worker[0];
+		hired.healthRate = 40;
+		World.Do("call hamburgerManager.uiChange 2");
+		Assert.Equal(0.4f, World.Ham.slotsCTRL[0].healthBar.fillAmount, 3);
 		string name = Fa.faConvert(World.Game.family[hired.familyID]) + " " + Fa.faConvert(World.Game.male_name[hired.nameID]);
 		if (!hired.isMan) name = Fa.faConvert(World.Game.family[hired.familyID]) + " " + Fa.faConvert(World.Game.female_name[hired.nameID]);
 		Assert.True(World.Shows("text workerSlot.Name: " + name));
@@ -72,7 +75,7 @@ public class WorkerTests
 		Assert.False(World.Shows("panel hamburgerManager.workerPupup"));
 		Assert.Null(World.Get<camManager>().folowTarget);
 		World.Do("wait 1");
-		Screen.Tap(hired.transform.position + new Vector3(0, 0.3f, 0));
+		Finger.Tap(hired.transform.position + new Vector3(0, 0.3f, 0));
 		Assert.True(World.Shows("panel hamburgerManager.workerPupup"));
 		World.NoErrors();
 	}

@@ -91,7 +91,7 @@ public static class Play
 	}
 }
 
-public static class Screen
+public static class Finger
 {
 	/// <summary>Where a world point shows on the screen (the stand-in camera's straight projection).</summary>
 	public static string Tap(Vector3 world)
