@@ -90,14 +90,6 @@ public static partial class Scene
 		return prefabs.Contains(t.root.gameObject);
 	}
 
-	static IEnumerable<FieldInfo> Serialized(Type type)
-	{
-		for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
-					yield return f;
-	}
-
 	/// <summary>Gives every null object reference of the game's scripts a blank object of its type: a
 	/// panel (inactive unless named in active) for a GameObject, a child object with the component for
 	/// a component, a placeholder for a sprite, clip, material or mesh.</summary>
@@ -113,7 +105,7 @@ public static partial class Scene
 	static void Fill(object target, Component owner, string prefix, HashSet<string> active, int depth)
 	{
 		if (depth > 4) return;
-		List<FieldInfo> fields = Serialized(target.GetType()).OrderBy(f => f.FieldType == typeof(GameObject) ? 0 : 1).ToList();
+		List<FieldInfo> fields = Serializer.Fields(target.GetType()).OrderBy(f => f.FieldType == typeof(GameObject) ? 0 : 1).ToList();
 		foreach (FieldInfo f in fields)
 		{
 			Type ft = f.FieldType;
@@ -123,10 +115,9 @@ public static partial class Scene
 			{
 				if (value == null || !(UnityEngine.Object)value) f.SetValue(target, Blank(ft, owner, name, f.Name, active));
 			}
-			else if (value != null && ft.IsClass && ft.IsSerializable && ft != typeof(string) && !ft.IsArray && !ft.IsGenericType)
+			else if (value != null && Serializer.IsPlainSerializable(ft))
 				Fill(value, owner, name, active, depth + 1);
-			else if (value is Array array && ft.GetElementType().IsClass && ft.GetElementType().IsSerializable && ft.GetElementType() != typeof(string)
-				&& !typeof(UnityEngine.Object).IsAssignableFrom(ft.GetElementType()))
+			else if (value is Array array && Serializer.IsPlainSerializable(ft.GetElementType()))
 				for (int i = 0; i < array.Length; i++) if (array.GetValue(i) != null) Fill(array.GetValue(i), owner, name + "[" + i + "]", active, depth + 1);
 		}
 	}
@@ -137,10 +128,11 @@ public static partial class Scene
 	{
 		if (textPanels.TryGetValue(name, out string panelName)) return panels.First(p => p.name == panelName).transform;
 		GameObject best = null;
+		int bestLength = 0;
 		foreach (GameObject p in panels.Where(p => p.transform.parent == owner.transform))
 		{
 			string pf = p.name.Substring(p.name.LastIndexOf('.') + 1);
-			if (field.Length > pf.Length && field.StartsWith(pf) && (best == null || pf.Length > best.name.Length - best.name.LastIndexOf('.') - 1)) best = p;
+			if (field.Length > pf.Length && field.StartsWith(pf) && pf.Length > bestLength) { best = p; bestLength = pf.Length; }
 		}
 		return best?.transform;
 	}

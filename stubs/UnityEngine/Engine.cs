@@ -136,7 +136,7 @@ namespace UnityEngine
 				foreach (Component c in d.components.ToList())
 					if (c is MonoBehaviour mb)
 					{
-						if (mb.enabled && mb.awoken) Call(mb, "OnDisable");
+						if (mb.enabled && mb.awakened) Call(mb, "OnDisable");
 						StopCoroutines(mb);
 					}
 		}
@@ -144,10 +144,8 @@ namespace UnityEngine
 		internal static void Wake(Component c)
 		{
 			if (c.destroyed || !c.gameObject.activeInHierarchy) return;
-			if (!c.awakened) { c.awakened = true; c.Awaken(); }
-			if (!(c is MonoBehaviour mb)) return;
-			if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
-			if (mb.enabled && !mb.destroyed) Call(mb, "OnEnable");
+			if (!c.awakened) { c.awakened = true; c.Awaken(); if (c is MonoBehaviour) Call(c, "Awake"); }
+			if (c is MonoBehaviour mb && mb.enabled && !mb.destroyed) Call(mb, "OnEnable");
 		}
 
 		internal static MethodInfo Method(Type type, string name, int argc)

@@ -195,7 +195,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken, started;
+		internal bool started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName)
@@ -207,8 +207,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>Unity's serializer: what a scene gives the serialized fields of a new component, and
-	/// what Instantiate copies.</summary>
-	internal static class Serializer
+	/// what Instantiate copies. The host's scene code walks the same fields.</summary>
+	public static class Serializer
 	{
 		public static IEnumerable<FieldInfo> Fields(Type type)
 		{
@@ -225,7 +225,7 @@ namespace UnityEngine
 				&& !t.IsArray && !t.IsGenericType && t.GetConstructor(Type.EmptyTypes) != null;
 		}
 
-		public static void ApplyDefaults(object target, int depth = 0)
+		internal static void ApplyDefaults(object target, int depth = 0)
 		{
 			if (depth > 7) return;
 			Type type = target.GetType();
