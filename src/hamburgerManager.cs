@@ -1435,6 +1435,11 @@ public class hamburgerManager : MonoBehaviour {
 			if (choosenSpecial == 3) {
 				if (gameCTRL.resources [0] >= 30000) {
 					gameCTRL.haveAutopicker = true;
+					foreach (var fac in gameCTRL.factories) {
+						if (fac != null) {
+							fac.uiClass.haveAutopicker = true;
+						}
+					}
 					gameCTRL.refreshCoin (-30000);
 					PlayerPrefs.SetInt ("autopicker", 1);
 				} else {
@@ -1823,8 +1828,8 @@ public class hamburgerManager : MonoBehaviour {
 			uiMachinResource2.text = gameCTRL.resources [gameCTRL.factories [machinID].uiClass.secondResID].ToString();
 			uiMachinProduct.text = gameCTRL.factories [machinID].uiClass.totalProduct.ToString();
 			safetyFactory.fillAmount = (gameCTRL.factories [machinID].uiClass.totalProduct % 100) / 100f;
-			PlayerPrefsX.SetIntArray ("res", gameCTRL.resources);
 		}
+		PlayerPrefsX.SetIntArray ("res", gameCTRL.resources);
 	}
 
 	public void clickRush(){

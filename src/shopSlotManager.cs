@@ -585,9 +585,8 @@ public class shopSlotManager : MonoBehaviour
 
     public void cancleBuy()
     {
-        // The pending selection is cleared only when no countdown is running, that is, only when
-        // buyDuration is exactly 0.
-        if (buyDuration == 0)
+        // The pending selection is cleared only when no countdown is running.
+        if (buyDuration <= 0)
         {
             buyCount = 0;
             buyPrice = 0;

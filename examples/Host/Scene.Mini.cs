@@ -8,7 +8,9 @@
  *   (340 + 100 x, 60 + 100 z); the main car lies across row 2, a lorry blocks column 3;
  * - egg toss: ten baskets 1.5 apart from x 900 at height 1, each with a solid bottom; a tap
  *   shoots the egg into the next basket;
- * - water game: three drops over two rewards fall to the floor.
+ * - water game: seen by its own camera, world x = 6003 + (screen x - 640) / 100; three drops fall
+ *   one after another in columns x 6000, 6003 and 6006 (screen 340, 640, 940); the pad starts at x 6000 with
+ *   three rewards 1 apart riding on it; a touched reward is gone, so a fresh one must meet each drop.
  */
 using System.Linq;
 using UnityEngine;
@@ -148,20 +150,22 @@ public static partial class Scene
 	{
 		Transform root = cam.waterGame.transform;
 		waterManager water = root.gameObject.AddComponent<waterManager>();
-		water.pad = Obj("pad", root).AddComponent<padManager>();
+		GameObject eye = Obj("waterCamera", root, 6003, 2, -10);
+		eye.tag = "MainCamera";
+		eye.AddComponent<Camera>();
+		water.pad = Obj("pad", root, 6000, 1, 0).AddComponent<padManager>();
 		water.waterParent = Obj("water", root).transform;
 		water.finishPanel = Panel("waterManager.finishPanel", root);
-		float[] columns = { 6000, 6002, 6004 };
-		foreach (float x in columns)
+		float[] heights = { 5, 15, 30 };
+		for (int k = 0; k < 3; k++)
 		{
-			GameObject drop = Obj("drop", water.waterParent, x, 5, 0);
+			GameObject drop = Obj("drop", water.waterParent, 6000 + 3 * k, heights[k], 0);
 			drop.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
 			drop.AddComponent<Rigidbody2D>();
-		}
-		for (int k = 0; k < 2; k++)
-		{
-			GameObject reward = Obj("reward" + k, root, columns[k], 2, 0);
-			reward.AddComponent<BoxCollider2D>().isTrigger = true;
+			GameObject reward = Obj("reward" + k, water.pad.transform, 5999 + k, 1, 0);
+			BoxCollider2D box = reward.AddComponent<BoxCollider2D>();
+			box.isTrigger = true;
+			box.size = new Vector2(0.9f, 0.5f);
 			reward.AddComponent<getReward>().padl = water.pad;
 		}
 		GameObject floor = Obj("floor", root, 6002, -1, 0);

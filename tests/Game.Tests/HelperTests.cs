@@ -85,7 +85,7 @@ public class HelperTests
 		World.Do("wait 0.1");
 		Assert.False(fireworks);
 
-		World.Do("call hamburgerManager.uiChange 961", "wait 2");
+		World.Do("call hamburgerManager.uiChange 961", "wait 2.7");
 		Assert.Equal(3, Engine.objects.Count(g => g.name == "splash(Clone)" && g.activeSelf));
 		World.Do("wait 3");
 		Assert.Equal(3, Engine.objects.Count(g => g.name == "splash(Clone)" && !g.activeSelf));

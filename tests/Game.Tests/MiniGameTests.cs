@@ -132,16 +132,20 @@ public class MiniGameTests
 	}
 
 	[Fact]
-	public void Water_touching_rewards_scores_and_the_round_ends_when_the_floor_took_the_last_drop()
+	public void Water_a_pad_moved_under_the_drops_scores_more_than_a_still_one_and_the_record_is_kept()
 	{
 		Play.SkipTutorial();
-		World.Do("call hamburgerManager.uiChange 961", "wait 0.5");
+		World.Do("call hamburgerManager.uiChange 961", "wait 1.2");
 		Assert.False(World.Shows("panel waterManager.finishPanel"));
-		World.Do("wait 2");
-		Assert.Equal(2, World.Get<padManager>().score);
+		World.Do("mouse 540 360 down", "wait 0.8", "mouse 1040 360", "wait 1.5", "mouse 1040 360 up");
+		Assert.Equal(3, World.Get<padManager>().score);
 		Assert.True(World.Shows("panel waterManager.finishPanel"));
-		Assert.Equal(2, PlayerPrefs.GetInt("waterRec"));
-		Assert.Equal(2, World.Get<waterManager>().bestRec);
+		Assert.Equal(3, PlayerPrefs.GetInt("waterRec"));
+		World.Restart();
+		World.Do("call hamburgerManager.uiChange 961", "wait 3.5");
+		Assert.Equal(1, World.Get<padManager>().score);
+		Assert.True(World.Shows("panel waterManager.finishPanel"));
+		Assert.Equal(3, World.Get<waterManager>().bestRec);
 		World.NoErrors();
 	}
 }

@@ -70,8 +70,8 @@ public class OnlineTests
 		World.Do("call leaderManager.uiChange 6", "wait 3");
 		Assert.Equal(World.Game.resources[0], BacktoryServer.boards["5a4e8febe4b050a851c7a679"].Scores["nima"]);
 		Assert.Equal("nima", Object.FindObjectsOfType<leaderSlot>()[0].profileName.text);
-		World.Do("call hamburgerManager.uiChange 961", "wait 3", "call camManager.switchMiniGame 5", "call leaderManager.uiChange 7", "wait 3", "call leaderManager.uiChange 8", "wait 3");
-		Assert.Equal(2, BacktoryServer.boards["5a548be4e4b0463d1a70c82a"].Scores["nima"]);
+		World.Do("call hamburgerManager.uiChange 961", "wait 3.5", "call camManager.switchMiniGame 5", "call leaderManager.uiChange 7", "wait 3", "call leaderManager.uiChange 8", "wait 3");
+		Assert.Equal(1, BacktoryServer.boards["5a548be4e4b0463d1a70c82a"].Scores["nima"]);
 		Assert.Equal(3, Object.FindObjectsOfType<leaderSlot>().Length);
 		Assert.True(World.Shows("panel leaderManager.Tittle4") && !World.Shows("panel leaderManager.Tittle1"));
 		World.NoErrors();

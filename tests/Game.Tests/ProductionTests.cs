@@ -82,8 +82,10 @@ public class ProductionTests
 		Assert.True(World.Shows("panel factory1.cityButtonLight"));
 		Assert.Equal(0, m.uiClass.totalProduct);
 		m.uiClass.cityButtonLight.SetActive(false);
-		m.uiClass.haveAutopicker = true;
-		World.Do("wait 2");
+		World.Game.level = 25;
+		World.Game.secureL = 125;
+		Play.SetCoins(30000);
+		World.Do("call hamburgerManager.uiChange 780", "call hamburgerManager.uiChange 783", "call hamburgerManager.uiChange 791", "wait 2");
 		Assert.Equal(1, m.uiClass.totalProduct);
 		Assert.False(World.Shows("panel factory1.cityButtonLight"));
 		World.NoErrors();
@@ -217,6 +219,9 @@ public class ProductionTests
 		Assert.Equal((coins - 31 + 80, wood + 20), (World.Game.resources[0], World.Game.resources[1]));
 		World.Do("call hamburgerManager.uiChange 57", "wait 1");
 		Assert.False(World.Shows("panel hamburgerManager.uiDayChange"));
+		World.Restart();
+		World.Do("wait 1");
+		Assert.Equal(wood + 20, World.Game.resources[1]);
 		World.NoErrors();
 	}
 }

@@ -13,7 +13,9 @@ public class ShopTests
 		Assert.True(World.Shows("panel hamburgerManager.uiShopResource"));
 		Assert.Equal(new[] { "20", "50", "100" }, World.Get<shopSlotManager>().txt_slots_count.Select(t => t.text));
 		int coins = World.Game.resources[0], wood = World.Game.resources[1];
-		World.Do("call shopSlotManager.Onbuy 2");
+		World.Do("call shopSlotManager.Onbuy 2", "call hamburgerManager.uiChange 50", "call camManager.factoryChange 8", "wait 0.1");
+		Assert.False(World.Shows("panel shopSlotManager.ShopPicker"));
+		World.Do("call hamburgerManager.uiChange 40", "call shopSlotManager.Onbuy 2");
 		Assert.True(World.Shows("panel hamburgerManager.uiConfirmShop"));
 		World.Do("call hamburgerManager.uiChange 58", "call hamburgerManager.uiChange 50", "call camManager.factoryChange 8");
 		Assert.Equal(coins - 70, World.Game.resources[0]);
@@ -25,6 +27,9 @@ public class ShopTests
 		World.Do("call shopSlotManager.finishBuy");
 		Assert.Equal(wood + 50, World.Game.resources[1]);
 		Assert.False(World.Shows("panel shopSlotManager.ShopPicker"));
+		World.Restart();
+		World.Do("wait 0.5");
+		Assert.Equal(wood + 50, World.Game.resources[1]);
 		World.NoErrors();
 	}
 

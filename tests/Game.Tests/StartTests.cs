@@ -49,6 +49,7 @@ public class StartTests
 		worker back = Assert.Single(game.lst_worker);
 		Assert.Equal((name, family, worker.insureEnum.life, 7), (back.nameID, back.familyID, back.insure, back.level));
 		Assert.Equal(back.workPoint.transform.position, back.transform.position);
+		Assert.Equal("1/" + (UnityEngine.Object.FindObjectsOfType<workingPoint>().Length - 1), game.uiWorkerCount.text);
 		Assert.InRange(World.Get<shopSlotManager>().buyDuration, 59 - 31 - 1, 59 - 29);
 		Assert.True(game._freeTasks[1].isdone[2]);
 		World.NoErrors();

@@ -132,6 +132,9 @@ public class WorkerTests
 		Assert.True(World.Game.factories[1].uiClass.durationToEnd >= duration + 10 - 0.2f);
 		Assert.True(World.Game.factories[1].uiClass.stop);
 		Assert.False(World.Shows("panel hamburgerManager.workerPupup"));
+		World.Restart();
+		World.Do("wait 0.5");
+		Assert.Empty(World.Game.lst_worker);
 		World.NoErrors();
 	}
 
