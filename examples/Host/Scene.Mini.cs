@@ -6,8 +6,8 @@
  * - production pool (minigame2) and colour mixing (minigame3): buttons and gauges only;
  * - car puzzle (minigame4): a 6 x 6 board seen from above; board cell (x, z) is at screen
  *   (340 + 100 x, 60 + 100 z); the main car lies across row 2, a lorry blocks column 3;
- * - egg toss: ten baskets 1.5 apart from x 900 at height 1, each with a solid bottom; a tap
- *   shoots the egg into the next basket;
+ * - egg toss: ten baskets 3 apart from x 900 at height 1 (the game moves a passed basket on by
+ *   30), each with a solid bottom; a tap shoots the egg into the next basket;
  * - water game: seen by its own camera, world x = 6003 + (screen x - 640) / 100; three drops fall
  *   one after another in columns x 6000, 6003 and 6006 (screen 340, 640, 940); the pad starts at x 6000 with
  *   three rewards 1 apart riding on it; a touched reward is gone, so a fresh one must meet each drop.
@@ -112,24 +112,24 @@ public static partial class Scene
 		eggs.camCTRL = cam;
 		eggs.scn = Obj("scene", root, 0, 0, 0).transform;
 		eggs.fg = Obj("foreground", root, 0, 0, 0).transform;
-		eggs.force = new Vector2(75, 500);
+		eggs.force = new Vector2(150, 500);
 		eggs.baskets = Enumerable.Range(0, 10).Select(k =>
 		{
-			GameObject basket = Obj("basket" + k, eggs.scn, 900 + 1.5f * k, 1, 0);
+			GameObject basket = Obj("basket" + k, eggs.scn, 900 + 3 * k, 1, 0);
 			BoxCollider2D trigger = basket.AddComponent<BoxCollider2D>();
 			trigger.isTrigger = true;
 			basket.AddComponent<eggTrigger>().mainCTRL = eggs;
 			basket.AddComponent<Animation>();
-			Obj("basket", basket.transform, 900 + 1.5f * k, 1, 0);
-			Obj("bottom", basket.transform, 900 + 1.5f * k, 0.4f, 0).AddComponent<BoxCollider2D>().size = new Vector2(1, 0.2f);
+			Obj("basket", basket.transform, 900 + 3 * k, 1, 0);
+			Obj("bottom", basket.transform, 900 + 3 * k, 0.4f, 0).AddComponent<BoxCollider2D>().size = new Vector2(1, 0.2f);
 			return basket.transform;
 		}).ToArray();
 		eggs.basketsAnim = eggs.baskets.Take(3).ToArray();
-		GameObject egg = Obj("egg", eggs.baskets[0], 900, 1, 0);
+		GameObject egg = Obj("egg", root, 900, 1, 0);
 		egg.AddComponent<SpriteRenderer>();
 		egg.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
 		eggs.egg = egg.AddComponent<Rigidbody2D>();
-		GameObject award = Obj("awardEgg", eggs.baskets[9], 913.5f, 1.35f, 0);
+		GameObject award = Obj("awardEgg", eggs.baskets[9], 927, 1.35f, 0);
 		award.tag = "tg_newegg";
 		award.AddComponent<BoxCollider2D>().isTrigger = true;
 		award.AddComponent<eggTrigger>().mainCTRL = eggs;

@@ -115,12 +115,14 @@ public class MiniGameTests
 		World.Do("call hamburgerManager.uiChange 962", "wait 0.1", "call eggManager.startGame", "wait 1");
 		eggManager eggs = World.Get<eggManager>();
 		// The egg placed at the start does not count; each catch after it does.
-		for (int i = 0; i < 7; i++) World.Do("mouse 640 360 down", "wait 0.1", "mouse 640 360 up", "wait 4.5");
-		Assert.Equal("6", eggs.txt_count.text);
-		Assert.Equal(6, PlayerPrefs.GetInt("eggRec"));
+		for (int i = 0; i < 22; i++) World.Do("mouse 640 360 down", "wait 0.1", "mouse 640 360 up", "wait 4.5");
+		Assert.Equal("21", eggs.txt_count.text);
+		Assert.Equal(21, PlayerPrefs.GetInt("eggRec"));
 		Assert.True(World.Shows("panel eggGame.newRec"));
+		Assert.Equal(eggs.spr_newEggs[1], eggs.egg.GetComponent<SpriteRenderer>().sprite);
+		Assert.Equal(eggs.dayNightColor[1], eggs.backs[0].GetComponent<SpriteRenderer>().color);
 		// A short shot drops between two baskets.
-		eggs.force = new Vector2(37.5f, 500);
+		eggs.force = new Vector2(75, 500);
 		World.Do("mouse 640 360 down", "wait 0.1", "mouse 640 360 up", "wait 4.5");
 		Assert.Equal(2, eggs.remine);
 		Assert.False(World.Shows("panel eggManager.eggs2"));
@@ -128,6 +130,9 @@ public class MiniGameTests
 		Assert.True(World.Shows("panel eggManager.finishScreen"));
 		World.Do("call eggManager.closeFinish", "wait 1");
 		Assert.Equal((3, "0"), (eggs.remine, eggs.txt_count.text));
+		eggs.force = new Vector2(150, 500);
+		World.Do("mouse 640 360 down", "wait 0.1", "mouse 640 360 up", "wait 3.5");
+		Assert.Equal((3, "1"), (eggs.remine, eggs.txt_count.text));
 		World.NoErrors();
 	}
 
