@@ -91,6 +91,24 @@ public static class Commands
 			case "scroll":
 				Input.Scroll(float.Parse(words[1], CultureInfo.InvariantCulture));
 				break;
+			case "pinch":
+				{
+					// Two fingers 200 pixels apart about the screen's centre move D pixels apart over ten frames.
+					float d = float.Parse(words[1], CultureInfo.InvariantCulture);
+					Vector2 centre = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+					for (int k = 0; k <= 10; k++)
+					{
+						Vector2 half = new Vector2((200 + d * k / 10) / 2, 0);
+						Input.SetTouches(centre - half, centre + half);
+						Engine.Step();
+					}
+					Input.SetTouches();
+					break;
+				}
+			case "pause":
+				Engine.Pause(true);
+				Engine.Pause(false);
+				break;
 			case "screen":
 				Device.output(Screen());
 				break;
@@ -102,7 +120,7 @@ public static class Commands
 		return !Engine.quitRequested;
 	}
 
-	/// <summary>What the screen shows: the active panels and each active text with its object's name.</summary>
+	/// <summary>What the screen shows: the active panels, each active text with its object's name, the buttons that are not interactable.</summary>
 	public static string Screen()
 	{
 		List<string> lines = new List<string> { "== screen (scene " + Engine.sceneName + ", " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + " s) ==" };
@@ -110,6 +128,8 @@ public static class Commands
 			lines.Add("panel " + panel.name);
 		foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
 			lines.Add("text " + text.name + ": " + text.text);
+		foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !b.interactable))
+			lines.Add("disabled button " + button.name);
 		return string.Join("\n", lines);
 	}
 }

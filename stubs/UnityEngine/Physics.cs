@@ -1,6 +1,7 @@
 /*
  * Stand-ins for input, the camera, plain 3D and 2D physics and the navigation agent:
- * - Input holds what the host sets (mouse, a single touch while the button is held, keys, wheel).
+ * - Input holds what the host sets (mouse, a single touch while the button is held, two touches while
+ *   a pinch lasts, keys, wheel).
  * - Camera projects straight from its position along its forward axis, unitsPerPixel per pixel.
  * - Physics.Raycast and OverlapSphere test the world-space boxes of active colliders.
  * - Rigidbody2D falls by Physics2D.gravity, rests on solid BoxCollider2D tops, and trigger boxes send
@@ -30,6 +31,7 @@ namespace UnityEngine
 		static bool button, buttonDown;
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static float scroll;
+		static Vector2[] fingers = new Vector2[0], lastFingers = new Vector2[0];
 
 		/// <summary>The host: moves the pointer, and presses or lets go of the button (a finger on the phone).</summary>
 		public static void SetMouse(Vector3 position, bool? pressed)
@@ -40,13 +42,24 @@ namespace UnityEngine
 		}
 		public static void PressKey(KeyCode key) { keysDown.Add(key); }
 		public static void Scroll(float amount) { scroll = amount; }
+		/// <summary>The host: fingers on the screen at these points (none lifts them).</summary>
+		public static void SetTouches(params Vector2[] points)
+		{
+			if (points.Length != fingers.Length) lastFingers = points;
+			fingers = points;
+		}
 
 		public static bool GetMouseButton(int b) { return b == 0 && button; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? scroll : 0f; }
-		public static int touchCount { get { return button ? 1 : 0; } }
+		public static int touchCount { get { return fingers.Length > 0 ? fingers.Length : button ? 1 : 0; } }
 		public static Touch GetTouch(int index)
 		{
+			if (fingers.Length > 0)
+			{
+				Vector2 moved = fingers[index] - lastFingers[index];
+				return new Touch { position = fingers[index], deltaPosition = moved, phase = moved.magnitude > 0.01f ? TouchPhase.Moved : TouchPhase.Stationary };
+			}
 			Vector2 delta = mousePosition - lastMouse;
 			return new Touch
 			{
@@ -62,6 +75,7 @@ namespace UnityEngine
 			keysDown.Clear();
 			scroll = 0;
 			lastMouse = mousePosition;
+			lastFingers = fingers;
 		}
 	}
 

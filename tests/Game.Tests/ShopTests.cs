@@ -75,7 +75,7 @@ public class ShopTests
 		World.Game.level = 10;
 		World.Game.secureL = 50;
 		World.Do("call hamburgerManager.uiChange 780");
-		Assert.Equal(new[] { true, true, false }, World.Ham.btnBuySpecials.Select(b => b.interactable));
+		Assert.Equal(new[] { false, false, true }, Enumerable.Range(0, 3).Select(i => World.Shows("disabled button hamburgerManager.btnBuySpecials" + i)));
 		int coins = World.Game.resources[0];
 		World.Do("call hamburgerManager.uiChange 782", "call hamburgerManager.uiChange 791");
 		Assert.True(World.Game.haveTransferExpress);

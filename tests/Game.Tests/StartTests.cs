@@ -63,10 +63,8 @@ public class StartTests
 		World.Do("wait 3");
 		machinManager m = World.Game.factories[1];
 		m.uiClass.totalProduct = 7;
-		Engine.Pause(true);
+		World.Do("pause");
 		Assert.Equal(7, PlayerPrefsX.GetIntArray("pro")[0]);
-		m.uiClass.totalProduct = 3;
-		Engine.Pause(false);
 		Assert.Equal(7, m.uiClass.totalProduct);
 		Assert.Single(World.Game.lst_worker);
 		World.NoErrors();
@@ -112,6 +110,8 @@ public class StartTests
 		World.Do("mouse 1000 700 down", "wait 0.05", "mouse 1000 700 up", "wait 0.05", "mouse 1000 700 down", "wait 0.05", "mouse 1000 700 up", "wait 1");
 		Assert.Equal(cam.camLimitMinFactory[2].y + 6, cam.goCameraRoot.transform.position.y, 1);
 		Assert.Equal(-10f, cam.zoomCurrent, 0);
+		World.Do("pinch 80", "wait 1");
+		Assert.True(cam.zoomCurrent > -9);
 
 		World.Do("key Escape", "wait 0.5");
 		Assert.Equal(0, cam.viewid);

@@ -69,7 +69,7 @@ public class WorkerTests
 		Assert.Equal(name, detail.Name.text);
 		Assert.Equal("30", detail.payment.text);
 		Assert.Equal(Fa.faConvert("بیمه عمر"), detail.insName.text);
-		Assert.False(detail.btn_rests[0].interactable);
+		Assert.True(World.Shows("disabled button workerPupup.btn_rests0"));
 		Assert.Equal(hired.transform, World.Get<camManager>().folowTarget);
 		World.Do("call workerSlotManager.hideBigSlot");
 		Assert.False(World.Shows("panel hamburgerManager.workerPupup"));
