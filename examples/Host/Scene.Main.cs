@@ -158,8 +158,8 @@ public static partial class Scene
 		game.factory_Insure_name = new[] { "بدون بیمه", "بیمه شده" };
 		game.insure_name = new[] { "بدون بیمه", "بیمه عمر", "بیمه درمان", "بیمه کامل" };
 		game.proff_name = new[] { "کارگر ساده", "کارگر ماهر", "استادکار", "سرکارگر" };
-		game.dayName = new[] { "یکشنبه", "دوشنبه", "سه شنبه", "چهارشنبه", "پنجشنبه", "جمعه", "شنبه" };
-		game.talks = new[] { "چه روز خوبی!", "کار خوب پیش می رود", "خسته نباشید" };
+		game.dayName = Shaped("یکشنبه", "دوشنبه", "سه شنبه", "چهارشنبه", "پنجشنبه", "جمعه", "شنبه");
+		game.talks = Shaped("چه روز خوبی!", "کار خوب پیش می رود", "خسته نباشید");
 		game.avatars_male = Blanks<Sprite>(6, "avatar_m").ToList();
 		game.avatars_female = Blanks<Sprite>(6, "avatar_f").ToList();
 		game.factoryIcons = Blanks<Sprite>(Workshops + 1, "factoryIcon");
@@ -255,7 +255,7 @@ public static partial class Scene
 			u.isLocked = i >= 4 && i <= 6;
 			u.gameCTRL = game;
 			u.thisMachin = m;
-			u.errorMessage = new[] { "بدون کارگر", "آماده برداشت", "مواد اولیه کافی نیست", "قفل" };
+			u.errorMessage = Shaped("بدون کارگر", "آماده برداشت", "مواد اولیه کافی نیست", "قفل");
 			u.cityButtonLight = Panel("factory" + i + ".cityButtonLight", g.transform);
 			game.factories[i] = m;
 
@@ -408,7 +408,7 @@ public static partial class Scene
 	{
 		backtory.mainCTRL = game; backtory.giftCTRL = gift; backtory.leaderCTRL = leader;
 		gift.backCTRL = backtory; gift.gameCTRL = game;
-		gift.giftMessages = new[] { "لطفا صبر کنید", "کد اشتباه است", "ارتباط با سرور برقرار نشد", "این کد قبلا استفاده شده", "هدیه دریافت شد", "سکه" };
+		gift.giftMessages = Shaped("لطفا صبر کنید", "کد اشتباه است", "ارتباط با سرور برقرار نشد", "این کد قبلا استفاده شده", "هدیه دریافت شد", "سکه");
 		leader.gameCTRL = game; leader.backMan = backtory;
 		leader.sprProfile_iconM = Blanks<Sprite>(70, "profile_m");
 		leader.sprProfile_iconF = Blanks<Sprite>(10, "profile_f");

@@ -28,6 +28,12 @@ public static partial class Scene
 		Obj("newGame").AddComponent<newGame>();
 	}
 
+	/// <summary>Strings that the game shows as the scene holds them, held already shaped as every other label is.</summary>
+	static string[] Shaped(params string[] words)
+	{
+		return words.Select(System.Collections.Fa.faConvert).ToArray();
+	}
+
 	static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0, bool active = true)
 	{
 		GameObject g = new GameObject(name);

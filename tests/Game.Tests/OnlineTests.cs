@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using Backtory.Core.Public;
 using UnityEngine;
@@ -25,11 +26,11 @@ public class OnlineTests
 		int coins = World.Game.resources[0];
 		EnterGift(Code5000);
 		Assert.Equal(coins + 5000, World.Game.resources[0]);
-		Assert.Equal("هدیه دریافت شد", Message);
+		Assert.Equal(Fa.faConvert("هدیه دریافت شد"), Message);
 		Assert.Contains(Code5000, ((string)BacktoryServer.rows["gift"][Server.GiftRowId]["data"]).Split('\n'));
 		EnterGift(Code5000);
 		Assert.Equal(coins + 5000, World.Game.resources[0]);
-		Assert.Equal("این کد قبلا استفاده شده", Message);
+		Assert.Equal(Fa.faConvert("این کد قبلا استفاده شده"), Message);
 		World.NoErrors();
 	}
 
@@ -40,13 +41,13 @@ public class OnlineTests
 		World.Do("call giftManager.uiChange 1", "wait 0.5");
 		int coins = World.Game.resources[0];
 		EnterGift("DU41E303J524");
-		Assert.Equal("کد اشتباه است", Message);
+		Assert.Equal(Fa.faConvert("کد اشتباه است"), Message);
 		EnterGift("DU41E303K5240");
-		Assert.Equal("کد اشتباه است", Message);
+		Assert.Equal(Fa.faConvert("کد اشتباه است"), Message);
 		Assert.Equal(coins, World.Game.resources[0]);
 		BacktoryServer.online = false;
 		World.Do("call giftManager.uiChange 1", "wait 0.5");
-		Assert.Equal("ارتباط با سرور برقرار نشد", Message);
+		Assert.Equal(Fa.faConvert("ارتباط با سرور برقرار نشد"), Message);
 		Assert.False(World.Shows("panel giftManager.getGiftWindow"));
 		World.NoErrors();
 	}

@@ -30,6 +30,8 @@ public class PartsTests
 		Assert.True(World.Shows("text title: \uFE8E\uFEEB\uFE8E\uFBFE\uFEED\uFEAD \uFEEA\uFEE7\uFE8E\uFEA7\uFEAD\uFE8E\uFB90"));
 		// نسخه 1.4 برای اندروید: the number stays 1.4 between the reversed words.
 		Assert.True(World.Shows("text version: \uFEAA\uFBFE\uFEED\uFEAD\uFEAA\uFEE7\uFE8D \uFBFC\uFE8D\uFEAE\uFE91 1.4 \uFEEA\uFEA8\uFEB4\uFEE7"));
+		// The day name, which the game shows as the scene holds it, is held shaped.
+		Assert.Matches("text gameManager.clock: [\uFB50-\uFEFF ]+\n", Commands.Screen());
 		faconverter label = World.Get<faconverter>();
 		label.txt.text = "سکه";
 		World.Do("wait 0.1");
