@@ -120,7 +120,7 @@ public static class Commands
 		return !Engine.quitRequested;
 	}
 
-	/// <summary>What the screen shows: the active panels, each active text with its object's name, the buttons that are not interactable.</summary>
+	/// <summary>What the screen shows: the active panels, each active text with its object's name, the buttons that are not interactable, the Spine bones.</summary>
 	public static string Screen()
 	{
 		List<string> lines = new List<string> { "== screen (scene " + Engine.sceneName + ", " + Time.time.ToString("F1", CultureInfo.InvariantCulture) + " s) ==" };
@@ -130,6 +130,12 @@ public static class Commands
 			lines.Add("text " + text.name + ": " + text.text);
 		foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>().Where(b => !b.interactable))
 			lines.Add("disabled button " + button.name);
+		foreach (Spine.Unity.SkeletonAnimation spine in UnityEngine.Object.FindObjectsOfType<Spine.Unity.SkeletonAnimation>())
+			for (int i = 0; i < spine.skeleton.bones.Count; i++)
+			{
+				Spine.Bone bone = spine.skeleton.bones.Items[i];
+				lines.Add(string.Format(CultureInfo.InvariantCulture, "bone {0} scale {1:F2} {2:F2} shear {3:F2} {4:F2}", bone.data.name, bone.scaleX, bone.scaleY, bone.shearX, bone.shearY));
+			}
 		return string.Join("\n", lines);
 	}
 }

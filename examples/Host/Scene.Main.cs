@@ -438,8 +438,14 @@ public static partial class Scene
 		skeleton.slots.Add(new Spine.Slot("hat"));
 		skeleton.slots.Add(new Spine.Slot("body"));
 		skeleton.bones.Add(new Spine.Bone(new Spine.BoneData("root")));
+		skeleton.bones.Add(new Spine.Bone(new Spine.BoneData("arm")));
+		// A one-second loop: the arm grows from 1 to 2 and leans from 0 to 30 degrees.
+		Spine.Animation wave = new Spine.Animation { duration = 1 };
+		wave.timelines.Add(new Spine.ScaleTimeline(2) { boneIndex = 1, frames = new float[] { 0, 1, 1, 1, 2, 2 } });
+		wave.timelines.Add(new Spine.ShearTimeline(2) { boneIndex = 1, frames = new float[] { 0, 0, 0, 1, 30, 0 } });
 		GameObject spine = Obj("spineWorker", null, ViewX(9) - 3, 0, 0);
 		spine.AddComponent<Spine.Unity.SkeletonAnimation>().skeleton = skeleton;
+		spine.GetComponent<Spine.Unity.SkeletonAnimation>().animation = wave;
 		ctrl hider = spine.AddComponent<ctrl>();
 		hider.sk = spine.GetComponent<Spine.Unity.SkeletonAnimation>();
 		hider.slots.Add("hat");

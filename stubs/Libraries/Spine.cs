@@ -1,7 +1,8 @@
 /*
  * Stand-in for the remainder of the Spine runtime that ctrl.cs, ScaleTimeline.cs and ShearTimeline.cs
  * call (the Spine runtime is outside code and is not served): skeleton, bones, slots, the timeline
- * bases with linear curves, and SkeletonAnimation.skeleton with the SetColor(Color) extension.
+ * bases with linear curves, an animation of timelines, and SkeletonAnimation, which applies its
+ * animation to its skeleton each frame, looping, with the SetColor(Color) extension.
  */
 using System;
 
@@ -59,8 +60,22 @@ namespace Spine
 		}
 	}
 
-	public static class Animation
+	public class Animation
 	{
+		public readonly ExposedList<CurveTimeline> timelines = new ExposedList<CurveTimeline>();
+		public float duration;
+
+		/// <summary>Applies every timeline at a time; a looping animation starts over after its duration.</summary>
+		public void Apply(Skeleton skeleton, float lastTime, float time, bool loop, ExposedList<Event> events, float alpha)
+		{
+			if (loop && duration != 0)
+			{
+				time %= duration;
+				if (lastTime > 0) lastTime %= duration;
+			}
+			for (int i = 0; i < timelines.Count; i++) timelines.Items[i].Apply(skeleton, lastTime, time, events, alpha);
+		}
+
 		/// <summary>Index of the first key time above target, in frames laid out step entries per key.</summary>
 		public static int binarySearch(float[] values, float target, int step)
 		{
@@ -83,29 +98,12 @@ namespace Spine
 		public abstract void Apply(Skeleton skeleton, float lastTime, float time, ExposedList<Event> firedEvents, float alpha);
 	}
 
-	/// <summary>Moves a bone from [time, x, y] keys; the scale and shear timelines derive from it.</summary>
-	public class TranslateTimeline : CurveTimeline
+	/// <summary>Keys laid out as [time, x, y]; the scale and shear timelines derive from it.</summary>
+	public abstract class TranslateTimeline : CurveTimeline
 	{
 		public float[] frames;
 		public int boneIndex;
 		public TranslateTimeline(int frameCount) : base(frameCount) { frames = new float[frameCount * 3]; }
-
-		public override void Apply(Skeleton skeleton, float lastTime, float time, ExposedList<Event> firedEvents, float alpha)
-		{
-			if (time < frames[0]) return;
-			Bone bone = skeleton.bones.Items[boneIndex];
-			float x, y;
-			if (time >= frames[frames.Length - 3]) { x = frames[frames.Length - 2]; y = frames[frames.Length - 1]; }
-			else
-			{
-				int next = Animation.binarySearch(frames, time, 3);
-				float percent = GetCurvePercent(next / 3 - 1, (time - frames[next - 3]) / (frames[next] - frames[next - 3]));
-				x = frames[next - 2] + (frames[next + 1] - frames[next - 2]) * percent;
-				y = frames[next - 1] + (frames[next + 2] - frames[next - 1]) * percent;
-			}
-			bone.x += (bone.data.x + x - bone.x) * alpha;
-			bone.y += (bone.data.y + y - bone.y) * alpha;
-		}
 	}
 }
 
@@ -114,6 +112,16 @@ namespace Spine.Unity
 	public class SkeletonAnimation : UnityEngine.MonoBehaviour
 	{
 		public Skeleton skeleton;
+		public Animation animation;
+		float time;
+
+		void Update()
+		{
+			if (animation == null) return;
+			float lastTime = time;
+			time += UnityEngine.Time.deltaTime;
+			animation.Apply(skeleton, lastTime, time, true, null, 1);
+		}
 	}
 
 	public static class SkeletonExtensions

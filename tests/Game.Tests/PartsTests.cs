@@ -67,13 +67,18 @@ public class PartsTests
 	}
 
 	[Fact]
-	public void Ctrl_hides_the_first_named_slot_of_its_skeleton_at_start()
+	public void Ctrl_hides_the_first_named_slot_at_start_and_the_animation_loops_its_scale_and_shear_timelines()
 	{
 		World.NewGame();
 		World.Do("wait 0.1");
 		Skeleton skeleton = World.Get<Spine.Unity.SkeletonAnimation>().skeleton;
 		Assert.Equal(0f, skeleton.FindSlot("hat").a);
 		Assert.Equal(1f, skeleton.FindSlot("body").a);
+		// The scene's animation loops each second: half way through, the arm is half grown and half leant.
+		World.Do("wait 0.4");
+		Assert.True(World.Shows("bone arm scale 1.50 1.50 shear 15.00 0.00"));
+		World.Do("wait 1");
+		Assert.True(World.Shows("bone arm scale 1.50 1.50 shear 15.00 0.00"));
 		World.NoErrors();
 	}
 }
