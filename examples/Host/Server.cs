@@ -1,7 +1,7 @@
 /*
- * The game's online server as the game expects it, given to the Backtory stand-in at start: the
- * gift account and its row of used codes, the four leaderboards and the events that feed them,
- * and a few players already on the boards.
+ * The game's online server as the game expects it, given to the Backtory stand-in at its first
+ * start (later starts read what it kept): the gift account and its row of used codes, the four
+ * leaderboards and the events that feed them, and a few players already on the boards.
  */
 using System.Collections.Generic;
 using Backtory.Core.Public;
@@ -12,7 +12,7 @@ public static class Server
 
 	public static void Setup()
 	{
-		BacktoryServer.Reset();
+		if (BacktoryServer.Start()) return;
 		BacktoryServer.AddUser("gifter", "YOUR_PASSWORD");
 		BacktoryServer.PutRow("gift", GiftRowId, new Dictionary<string, object> { { "data", "" } });
 		BacktoryServer.AddBoard("5a4e9d93e4b0463d1a70c7db", "refresh_xp", "xp");
@@ -21,6 +21,7 @@ public static class Server
 		BacktoryServer.AddBoard("5aa39262e4b0463d1a70ccac", "refresh_egg", "egg");
 		Player("darya", "3", 1500, 4000, 12, 30);
 		Player("kaveh", "105", 900, 12000, 25, 8);
+		BacktoryServer.Save();
 	}
 
 	static void Player(string name, string avatar, int xp, int coin, int water, int egg)

@@ -4,12 +4,16 @@
  * a taken user name), sign-in only for a registered name and password (401 otherwise), rows saved
  * and read by id, game events feeding the leaderboards that the server's setup links to that event
  * and field, top players by descending score and the caller's rank. Answers arrive on the next
- * frame, as a network answer would. The host gives the server's setup; `online = false` makes every
- * call fail as an unreachable server does.
+ * frame, as a network answer would. Like a server it keeps its data from one start to the next, in
+ * the file that BACKTORY_FILE names (default backtory.json beside the PlayerPrefs file); the host
+ * gives the server's setup when there is none yet. BACKTORY_OFFLINE=1 at start makes every call
+ * fail as an unreachable server does.
  */
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 
 namespace Backtory.Core.Public
@@ -46,13 +50,46 @@ namespace Backtory.Core.Public
 		public static string currentUser;
 		static int nextId = 1;
 
-		public static void Reset()
+		class State
 		{
-			online = true;
+			public Dictionary<string, Account> users;
+			public Dictionary<string, Dictionary<string, Dictionary<string, object>>> rows;
+			public Dictionary<string, Board> boards;
+			public int nextId;
+		}
+		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+
+		static string FilePath
+		{
+			get
+			{
+				string prefs = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.json";
+				return Environment.GetEnvironmentVariable("BACKTORY_FILE") ?? Path.Combine(Path.GetDirectoryName(Path.GetFullPath(prefs)), "backtory.json");
+			}
+		}
+
+		/// <summary>The server's start: reads the data it kept; false when it has none yet.</summary>
+		public static bool Start()
+		{
+			online = Environment.GetEnvironmentVariable("BACKTORY_OFFLINE") != "1";
 			users.Clear();
 			rows.Clear();
 			boards.Clear();
 			currentUser = null;
+			if (!File.Exists(FilePath)) return false;
+			State kept = JsonSerializer.Deserialize<State>(File.ReadAllText(FilePath), options);
+			foreach (var u in kept.users) users[u.Key] = u.Value;
+			foreach (var b in kept.boards) boards[b.Key] = b.Value;
+			foreach (var table in kept.rows)
+				foreach (var row in table.Value) PutRow(table.Key, row.Key, row.Value.ToDictionary(f => f.Key, f => (object)f.Value.ToString()));
+			nextId = kept.nextId;
+			return true;
+		}
+
+		/// <summary>Writes the server's data to its file, after each change.</summary>
+		public static void Save()
+		{
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(new State { users = users, rows = rows, boards = boards, nextId = nextId }, options));
 		}
 
 		public static void AddUser(string username, string password)
@@ -94,6 +131,7 @@ namespace Backtory.Core.Public
 				if (string.IsNullOrEmpty(Username) || BacktoryServer.users.ContainsKey(Username))
 					return BacktoryServer.Fail<BacktoryUser>(409, "a user with this username already exists");
 				BacktoryServer.users[Username] = new BacktoryServer.Account { Username = Username, Password = Password, FirstName = FirstName, LastName = LastName, Email = Email };
+				BacktoryServer.Save();
 				return new Response<BacktoryUser> { Code = 201, Body = this };
 			}, callback);
 		}
@@ -130,6 +168,7 @@ namespace Backtory.Core.Public
 				foreach (var board in BacktoryServer.boards.Values.Where(b => b.EventName == Name))
 					foreach (FieldValue f in FieldsAndValues.Where(f => f.FieldName == board.FieldName))
 						board.Scores[BacktoryServer.currentUser] = f.Value;
+				BacktoryServer.Save();
 				return new Response<object> { Code = 200 };
 			}, callback);
 		}
@@ -207,6 +246,7 @@ namespace Backtory.Core.Public
 				if (BacktoryServer.currentUser == null) return BacktoryServer.Fail<object>(401, "not signed in");
 				if (objectId == null) objectId = BacktoryServer.NewId();
 				BacktoryServer.PutRow(className, objectId, fields);
+				BacktoryServer.Save();
 				return new Response<object> { Code = 200 };
 			}, callback);
 		}

@@ -1,10 +1,8 @@
 /*
  * Stand-in for the Soomla store (billing, a device service): the item classes that ExampleAssets
- * builds, IStoreAssets, and a store that takes the assets at start-up. Every market purchase
- * answers unpaid; an item bought with a virtual currency is paid from that currency's balance.
+ * builds, IStoreAssets, and a store that takes the assets at start-up. No game code buys, so it
+ * has no purchase.
  */
-using System.Collections.Generic;
-using System.Linq;
 
 namespace Soomla.Store
 {
@@ -96,38 +94,10 @@ namespace Soomla.Store
 	public static class SoomlaStore
 	{
 		public static IStoreAssets assets;
-		public static readonly Dictionary<string, PurchasableVirtualItem> items = new Dictionary<string, PurchasableVirtualItem>();
-		public static readonly Dictionary<string, int> balances = new Dictionary<string, int>();
 
 		public static void Initialize(IStoreAssets storeAssets)
 		{
 			assets = storeAssets;
-			items.Clear();
-			balances.Clear();
-			foreach (VirtualCurrency c in storeAssets.GetCurrencies()) balances[c.ItemId] = 0;
-			foreach (PurchasableVirtualItem i in storeAssets.GetCurrencyPacks().Cast<PurchasableVirtualItem>().Concat(storeAssets.GetGoods()))
-			{
-				items[i.ItemId] = i;
-				balances[i.ItemId] = 0;
-			}
-		}
-	}
-
-	public static class StoreInventory
-	{
-		/// <summary>Buys an item; true when it was paid. The market never pays here.</summary>
-		public static bool BuyItem(string itemId)
-		{
-			PurchasableVirtualItem item = SoomlaStore.items[itemId];
-			if (item.PurchaseType is PurchaseWithVirtualItem p)
-			{
-				if (SoomlaStore.balances[p.TargetItemId] < p.Amount) return false;
-				SoomlaStore.balances[p.TargetItemId] -= p.Amount;
-				SoomlaStore.balances[itemId]++;
-				return true;
-			}
-			UnityEngine.Device.Show("[market] " + ((PurchaseWithMarket)item.PurchaseType).MarketItem.productId + ": not paid");
-			return false;
 		}
 	}
 }

@@ -7,17 +7,15 @@ using Xunit;
 public class HelperTests
 {
 	[Fact]
-	public void The_store_starts_with_the_games_assets_and_a_market_purchase_answers_unpaid()
+	public void The_store_starts_with_the_games_assets()
 	{
 		World.NewGame();
+		SoomlaStore.assets = null;
 		World.Do("wait 0.1");
 		Assert.IsType<Soomla.Store.Example.ExampleAssets>(SoomlaStore.assets);
 		Assert.Equal(new[] { "currency_coin" }, SoomlaStore.assets.GetCurrencies().Select(c => c.ItemId));
 		Assert.Equal(6, SoomlaStore.assets.GetCurrencyPacks().Length);
 		Assert.Equal(new[] { "gas_fuel", "no_ads" }, SoomlaStore.assets.GetGoods().Select(g => g.ItemId));
-		Assert.False(StoreInventory.BuyItem("500coin"));
-		Assert.Equal(0, SoomlaStore.balances["currency_coin"]);
-		Assert.Contains("[market] 500coin: not paid", Device.shown);
 	}
 
 	[Fact]

@@ -45,8 +45,8 @@ public class OnlineTests
 		EnterGift("DU41E303K5240");
 		Assert.Equal(Fa.faConvert("کد اشتباه است"), Message);
 		Assert.Equal(coins, World.Game.resources[0]);
-		BacktoryServer.online = false;
-		World.Do("call giftManager.uiChange 1", "wait 0.5");
+		World.Restart(() => System.Environment.SetEnvironmentVariable("BACKTORY_OFFLINE", "1"));
+		World.Do("wait 1", "call giftManager.uiChange 1", "wait 0.5");
 		Assert.Equal(Fa.faConvert("ارتباط با سرور برقرار نشد"), Message);
 		Assert.False(World.Shows("panel giftManager.getGiftWindow"));
 		World.NoErrors();
@@ -75,6 +75,9 @@ public class OnlineTests
 		Assert.Equal(1, BacktoryServer.boards["5a548be4e4b0463d1a70c82a"].Scores["nima"]);
 		Assert.Equal(3, Object.FindObjectsOfType<leaderSlot>().Length);
 		Assert.True(World.Shows("panel leaderManager.Tittle4") && !World.Shows("panel leaderManager.Tittle1"));
+		World.Restart();
+		World.Do("wait 1", "call leaderManager.uiChange 1", "wait 3");
+		Assert.True(World.Shows("panel leaderManager.table") && World.Shows("text leaderManager.board_profile_rank: 3 : "));
 		World.NoErrors();
 	}
 

@@ -14,16 +14,18 @@ public static class World
 {
 	static string prefsFile;
 
-	/// <summary>A first start: no saves, seeded randomness, the server as the host sets it up.</summary>
+	/// <summary>A first start: no saves, seeded randomness, the server reachable and as the host sets it up.</summary>
 	public static void NewGame(int seed = 1)
 	{
 		prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
+		Environment.SetEnvironmentVariable("BACKTORY_FILE", Path.ChangeExtension(prefsFile, ".server.json"));
+		Environment.SetEnvironmentVariable("BACKTORY_OFFLINE", null);
 		PlayerPrefs.Reload();
 		Start(seed);
 	}
 
-	/// <summary>A later start of the app: game time and the scene anew, PlayerPrefs read from the file.</summary>
+	/// <summary>A later start of the app: game time and the scene anew, PlayerPrefs and the server's data read from their files.</summary>
 	public static void Restart(Action whileAway = null, int seed = 1)
 	{
 		Engine.Quit();
