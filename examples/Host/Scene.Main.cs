@@ -444,10 +444,11 @@ public static partial class Scene
 		wave.timelines.Add(new Spine.ScaleTimeline(2) { boneIndex = 1, frames = new float[] { 0, 1, 1, 1, 2, 2 } });
 		wave.timelines.Add(new Spine.ShearTimeline(2) { boneIndex = 1, frames = new float[] { 0, 0, 0, 1, 30, 0 } });
 		GameObject spine = Obj("spineWorker", null, ViewX(9) - 3, 0, 0);
-		spine.AddComponent<Spine.Unity.SkeletonAnimation>().skeleton = skeleton;
-		spine.GetComponent<Spine.Unity.SkeletonAnimation>().animation = wave;
+		Spine.Unity.SkeletonAnimation player = spine.AddComponent<Spine.Unity.SkeletonAnimation>();
+		player.skeleton = skeleton;
+		player.animation = wave;
 		ctrl hider = spine.AddComponent<ctrl>();
-		hider.sk = spine.GetComponent<Spine.Unity.SkeletonAnimation>();
+		hider.sk = player;
 		hider.slots.Add("hat");
 
 		dyeParticle_ctrl dye = Add<dyeParticle_ctrl>("dyeRail", null, ViewX(3), 0, 2);

@@ -61,11 +61,7 @@ namespace Backtory.Core.Public
 
 		static string FilePath
 		{
-			get
-			{
-				string prefs = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.json";
-				return Environment.GetEnvironmentVariable("BACKTORY_FILE") ?? Path.Combine(Path.GetDirectoryName(Path.GetFullPath(prefs)), "backtory.json");
-			}
+			get { return Environment.GetEnvironmentVariable("BACKTORY_FILE") ?? Path.Combine(Path.GetDirectoryName(Path.GetFullPath(PlayerPrefs.FilePath)), "backtory.json"); }
 		}
 
 		/// <summary>The server's start: reads the data it kept; false when it has none yet.</summary>
