@@ -42,7 +42,6 @@ public class BacktoryManager : MonoBehaviour {
     void Start()
     {
         StartCoroutine(Login());
-        StartCoroutine(updateGiftList(""));
     }
 
     public IEnumerator sendUpdateEvent(int money, int xp)
@@ -142,13 +141,14 @@ public class BacktoryManager : MonoBehaviour {
 
     public IEnumerator Register(string name, string mail, int avatar) {
         yield return new WaitForSeconds(0.1f);
+        string password = Guid.NewGuid().ToString("N");
         var newUser = new BacktoryUser
         {
             FirstName = name,
             LastName = avatar.ToString(),
             Username = name,
             Email = mail,
-            Password = mail,
+            Password = password,
             PhoneNumber = Main_PhoneNumber
         };
 
@@ -157,6 +157,7 @@ public class BacktoryManager : MonoBehaviour {
             if (response.Successful)
             {
                 Debug.Log("Register Success; new username is " + response.Body.Username);
+                PlayerPrefs.SetString("pw", password);
                 SaveUserData();
                 leaderCTRL.startLeader();
             }
@@ -186,7 +187,7 @@ public class BacktoryManager : MonoBehaviour {
     {
         yield return new WaitForSeconds(0.5f);
         Main_Username = PlayerPrefs.GetString("pn");
-        Main_Password = PlayerPrefs.GetString("pm");
+        Main_Password = PlayerPrefs.GetString("pw", PlayerPrefs.GetString("pm"));
 
         BacktoryUser.LoginInBackground(Main_Username, Main_Password, (IBacktoryResponse loginResponse) =>
         {
@@ -199,6 +200,8 @@ public class BacktoryManager : MonoBehaviour {
             {
                 if (loginResponse.Code == 401)
                 {
+                    leaderCTRL.wait.SetActive(false);
+                    leaderCTRL.noConnect.SetActive(true);
                 }
                 else
                 {

@@ -167,7 +167,7 @@ public class leaderManager : MonoBehaviour
         foreach (BacktoryLeaderBoard.UserProfile profile in backMan.leaderResult)
         {
             Sprite avatarSprite;
-            if (profile.UserBriefProfile.UserName == null || profile.UserBriefProfile.UserName.Length < 2 || profile.UserBriefProfile.LastName.Length < 1
+            if (profile.UserBriefProfile.UserName == null || profile.UserBriefProfile.UserName.Length < 2 || profile.UserBriefProfile.LastName == null || profile.UserBriefProfile.LastName.Length < 1
                 || !TryGetAvatarSprite(profile.UserBriefProfile.LastName, out avatarSprite))
             {
                 //ignore

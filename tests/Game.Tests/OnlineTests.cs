@@ -31,6 +31,11 @@ public class OnlineTests
 		EnterGift(Code5000);
 		Assert.Equal(coins + 5000, World.Game.resources[0]);
 		Assert.Equal(Fa.faConvert("این کد قبلا استفاده شده"), Message);
+		World.Restart();
+		World.Do("wait 1", "call giftManager.uiChange 1", "wait 0.5");
+		EnterGift(Code5000);
+		Assert.Equal(coins + 5000, World.Game.resources[0]);
+		Assert.Equal(Fa.faConvert("این کد قبلا استفاده شده"), Message);
 		World.NoErrors();
 	}
 
@@ -56,18 +61,20 @@ public class OnlineTests
 	public void A_new_player_registers_signs_in_sends_the_score_and_sees_the_table_and_rank()
 	{
 		Play.SkipTutorial();
+		BacktoryServer.users["ghost"] = new BacktoryServer.Account { Username = "ghost" };
+		BacktoryServer.boards["5a4e9d93e4b0463d1a70c7db"].Scores["ghost"] = 2000;
 		World.Do("call leaderManager.uiChange 1", "wait 0.1");
 		Assert.True(World.Shows("panel leaderManager.uiProfile"));
 		World.Do("call leaderManager.picAvatar 4", "set InputField.0.text nima", "call leaderManager.ChangeName",
 			"set InputField.1.text nima@example.com", "call leaderManager.ChangeMail", "call leaderManager.uiChange 2", "wait 3");
-		Assert.Equal("nima@example.com", BacktoryServer.users["nima"].Password);
+		Assert.NotEqual("nima@example.com", BacktoryServer.users["nima"].Password);
 		Assert.True(World.Shows("panel leaderManager.uiLeader") && World.Shows("panel leaderManager.table"));
 		leaderSlot[] rows = Object.FindObjectsOfType<leaderSlot>();
 		Assert.Equal(new[] { "darya", "kaveh", "nima" }.Select(System.Collections.Fa.faConvert), rows.Select(r => r.profileName.text));
 		Assert.Equal("1500", rows[0].profileXp.text);
 		Assert.Equal(new Color(1, 0, 0, 1), rows[0].bg.color);
 		Assert.Equal(World.Game.levelprogress, BacktoryServer.boards["5a4e9d93e4b0463d1a70c7db"].Scores["nima"]);
-		Assert.True(World.Shows("text leaderManager.board_profile_rank: 3 : "));
+		Assert.True(World.Shows("text leaderManager.board_profile_rank: 4 : ") && !World.Get<leaderManager>().wait.activeSelf);
 		World.Do("call leaderManager.uiChange 6", "wait 3");
 		Assert.Equal(World.Game.resources[0], BacktoryServer.boards["5a4e8febe4b050a851c7a679"].Scores["nima"]);
 		Assert.Equal("nima", Object.FindObjectsOfType<leaderSlot>()[0].profileName.text);
@@ -77,7 +84,7 @@ public class OnlineTests
 		Assert.True(World.Shows("panel leaderManager.Tittle4") && !World.Shows("panel leaderManager.Tittle1"));
 		World.Restart();
 		World.Do("wait 1", "call leaderManager.uiChange 1", "wait 3");
-		Assert.True(World.Shows("panel leaderManager.table") && World.Shows("text leaderManager.board_profile_rank: 3 : "));
+		Assert.True(World.Shows("panel leaderManager.table") && World.Shows("text leaderManager.board_profile_rank: 4 : "));
 		World.NoErrors();
 	}
 
