@@ -632,7 +632,7 @@ public class camManager : MonoBehaviour {
 			else{
 				z = Mathf.Clamp(goCameraRoot.transform.position.z, -20f, 20f);
 				goCamera.transform.localPosition = new Vector3(0f,zoomCurrent-15f,6f);
-				goCameraRoot.transform.position = new Vector3(goCameraRoot.transform.position.x, goCameraRoot.transform.position.z, z);
+				goCameraRoot.transform.position = new Vector3(goCameraRoot.transform.position.x, goCameraRoot.transform.position.y, z);
 			}
 
 			// Held back for 0.1 s after a view change, after which the root's x and y are clamped
@@ -805,12 +805,12 @@ public class camManager : MonoBehaviour {
 			hamCTRL.uiNotEnoughRes.SetActive(false);
 			return;
 		}
-		if(index == 12 && gameCTRL.level < 25){
+		if(index == 12 && gameCTRL.level < 35){
 			hamCTRL.clickLock(35,"سلمونی");
 			hamCTRL.uiNotEnoughRes.SetActive(false);
 			return;
 		}
-		if(index == 13 && gameCTRL.level < 25){
+		if(index == 13 && gameCTRL.level < 40){
 			hamCTRL.clickLock(40,"'گلخانه");
 			hamCTRL.uiNotEnoughRes.SetActive(false);
 			return;

@@ -1612,7 +1612,7 @@ public class hamburgerManager : MonoBehaviour {
 			}
 
 			gameCTRL.levelprogress -= nextlvl;
-			nextlvl =  300 + gameCTRL.level*100;
+			nextlvl =  300 + gameCTRL.level*300;
 			gameCTRL.uiLevelProgress.fillAmount = (float)gameCTRL.levelprogress / (float)nextlvl;
 			gameCTRL.uiLevel.text = (gameCTRL.level).ToString ();
 
@@ -1685,7 +1685,7 @@ public class hamburgerManager : MonoBehaviour {
 			if (finishCount < 10) {
 				finishCount++;
 			} else {
-				needCoinCount = 0;
+				finishCount = 0;
 				currentMachin.uiClass.durationToEnd = 0;
 
 			}

@@ -53,7 +53,7 @@ public class machinManager : MonoBehaviour {
         int index;
         if (LastPoint != -1)
         {
-            machinWorkPoints[LastPoint].isAvailble = false;
+            machinWorkPoints[LastPoint].isAvailble = !machinWorkPoints.Exists(x => x.isAvailble && x != machinWorkPoints[LastPoint]);
         }
 
         for (index = 0; !machinWorkPoints[index].isAvailble;)
@@ -95,13 +95,13 @@ public class machinManager : MonoBehaviour {
         }
         else if (oldValue == 0 && uiClass.WF.Count > 0 && uiClass.stop)
         {
-            if (gameCTRL.resources[(int)thisworkshop] >= 20 && gameCTRL.resources[uiClass.secondResID] >= 20)
+            if (gameCTRL.resources[(int)thisworkshop + uiClass.ironResFixer] >= 20 && gameCTRL.resources[uiClass.secondResID] >= 20)
             {
                 if (uiClass.stop)
                 {
                     uiClass.stop = false;
                     uiClass.calculateDuration(true);
-                    gameCTRL.resources[(int)thisworkshop] -= 20;
+                    gameCTRL.resources[(int)thisworkshop + uiClass.ironResFixer] -= 20;
                     gameCTRL.resources[uiClass.secondResID] -= 20;
                     gameCTRL.hamCTRL.refreshProductionResource((int)uiClass.currentworkshop);
                 }
@@ -789,13 +789,13 @@ public class machinManager : MonoBehaviour {
         /// </summary>
         public void CheckLevel()
         {
-            if (level == 2)
+            if (level >= 2)
             {
                 defaultDuration = 280;
             }
-            if (level == 3)
+            if (level >= 3)
             {
-                defaultReward = 10;
+                defaultReward = 55;
             }
             if (level == 4)
             {

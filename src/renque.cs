@@ -22,7 +22,8 @@ public class renque : MonoBehaviour
 
 
         lArm.sortingOrder = order1;
-        body.sortingOrder = order2;
+        if (body)
+            body.sortingOrder = order2;
         rArm.sortingOrder = order3;
 
         if (body)

@@ -208,7 +208,9 @@ public class tutorialManager : MonoBehaviour {
 		feleshui6.SetActive(false);
 		feleshui7.SetActive(false);
 		foreach(GameObject item in HideList){
-			item.SetActive(true);
+			if (item != null) {
+				item.SetActive(true);
+			}
 		}
 	}
 	

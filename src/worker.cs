@@ -569,7 +569,7 @@ public class worker : MonoBehaviour {
 		}
 
 		if (state == stateEnum.scare) {
-			for (int i = 0; i < scarePoints.Count - 1 ; i++) {
+			for (int i = 0; i < scarePoints.Count ; i++) {
 				currentPoint = Random.Range (0,scarePoints.Count);
 				if (lastPoint != currentPoint) {
 					break;
@@ -597,7 +597,7 @@ public class worker : MonoBehaviour {
 				currentPoint = 0;
 				lookAtPoint = gameCTRL.lookAtPoints [workshpIndex];
 			}
-			if (changeWorkshopState == 0) {
+			else if (changeWorkshopState == 0) {
 				agent.SetDestination (startTarget);
 				isStay = false;
 				agent.speed = defaultSpeed*2;

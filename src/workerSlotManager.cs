@@ -41,6 +41,7 @@ public class workerSlotManager : MonoBehaviour {
 	/// </summary>
 	public void refreshBigSlot(worker selectedWorker)
 	{
+		StopAllCoroutines();
 		workerClass =selectedWorker;
 		Mental.sprite =workerClass.mentalIcon.sprite;
 		if (selectedWorker.isMan)

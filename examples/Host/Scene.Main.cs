@@ -112,8 +112,8 @@ public static partial class Scene
 		cam.internalAmbiance = Blanks<AudioClip>(3, "ambiance");
 		cam.camLimitMinFactory = new Vector2[14];
 		cam.camLimitMaxFactory = new Vector2[14];
-		cam.camLimitMinFactory[0] = new Vector2(-160, 0);
-		cam.camLimitMaxFactory[0] = new Vector2(-120, 10);
+		cam.camLimitMinFactory[0] = new Vector2(-160, 20);
+		cam.camLimitMaxFactory[0] = new Vector2(-120, 30);
 		for (int i = 1; i < 14; i++)
 		{
 			cam.camLimitMinFactory[i] = new Vector2(ViewX(i) - 5, 0);

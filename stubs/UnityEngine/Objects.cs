@@ -203,6 +203,7 @@ namespace UnityEngine
 			MethodInfo m = Engine.Method(GetType(), methodName, 0);
 			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
 		}
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 

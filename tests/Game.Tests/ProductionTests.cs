@@ -69,6 +69,13 @@ public class ProductionTests
 		Assert.Equal(xp + 100 + 5, game.levelprogress);
 		Assert.False(next.uiClass.stop);
 		Assert.Equal(0, game.resources[2]);
+		// Workshop 5 takes its first resource from slot 4.
+		machinManager fifth = game.factories[5];
+		fifth.uiClass.isLocked = false;
+		(game.resources[4], game.resources[5]) = (20, 0);
+		Play.Hire(5, 1);
+		Assert.False(fifth.uiClass.stop);
+		Assert.Equal((0, 0), (game.resources[4], game.resources[5]));
 		World.NoErrors();
 	}
 
@@ -115,8 +122,12 @@ public class ProductionTests
 	{
 		machinManager m = Workshop1WithWorker();
 		OpenMachinePanel();
-		World.Do("call hamburgerManager.uiChange 21");
 		gameManager game = World.Game;
+		// One scare point, and the worker on a work point other than the first.
+		game.lst_worker[0].scarePoints.RemoveRange(1, 3);
+		World.Do("wait 16");
+		Assert.NotEqual(0, game.lst_worker[0].currentPoint);
+		World.Do("call hamburgerManager.uiChange 21");
 		Assert.True(m.uiClass.isFire);
 		Assert.True(game.fireAlarmPlayer.isPlaying);
 		Assert.Equal(worker.stateEnum.scare, game.lst_worker[0].state);

@@ -97,6 +97,8 @@ public class ShopTests
 	{
 		World.NewGame();
 		tutorialManager tut = World.Get<tutorialManager>();
+		GameObject hidden = tut.HideList[6];
+		tut.HideList[3] = null;
 		World.Do("wait 1", "call hamburgerManager.uiChange 25", "wait 0.1");
 		Assert.True(World.Shows("panel tutorialManager.tuts0"));
 		World.Do("mouse 640 360 down", "wait 1.5", "mouse 640 360 up", "wait 3");
@@ -130,6 +132,7 @@ public class ShopTests
 		World.Do("call hamburgerManager.uiChange 60", "wait 0.1", "call hamburgerManager.uiChange 60", "wait 0.1");
 		Assert.False(World.Game.isTut);
 		Assert.False(tut.Active);
+		Assert.True(hidden.activeSelf);
 		Assert.Equal(999999999, World.Game.resources[0]);
 		Assert.Equal(1, PlayerPrefs.GetInt("resetAll"));
 		Assert.Single(PlayerPrefsX.GetStringArray("workersList"));

@@ -15,6 +15,7 @@ public class StartTests
 		Assert.True(game.isTut);
 		Assert.Equal(91 + 999999999, game.resources[0]);
 		Assert.True(PlayerPrefs.HasKey("pro") && PlayerPrefs.HasKey("shop"));
+		Assert.False(game.unableToSave.activeSelf);
 		Assert.True(World.Shows("panel hamburgerManager.uiStart"));
 		World.Do("call hamburgerManager.uiChange 25", "wait 0.1");
 		Assert.True(World.Get<tutorialManager>().Active);
@@ -33,6 +34,7 @@ public class StartTests
 		worker hired = game.lst_worker[0];
 		hired.level = 7;
 		game.factories[1].uiClass.totalProduct = 12;
+		game.factories[1].uiClass.level = 3;
 		game._freeTasks[1].isdone[2] = true;
 		game.saveTasks(false);
 		World.Do("call hamburgerManager.uiChange 40", "call shopSlotManager.Onbuy 1", "call hamburgerManager.uiChange 58");
@@ -45,6 +47,7 @@ public class StartTests
 		Assert.False(game.isTut);
 		Assert.Equal(coins, game.resources[0]);
 		Assert.Equal(12, game.factories[1].uiClass.totalProduct);
+		Assert.Equal((3, 55, 280), (game.factories[1].uiClass.level, game.factories[1].uiClass.defaultReward, game.factories[1].uiClass.defaultDuration));
 		Assert.False(game.factories[1].uiClass.stop);
 		worker back = Assert.Single(game.lst_worker);
 		Assert.Equal((name, family, worker.insureEnum.life, 7), (back.nameID, back.familyID, back.insure, back.level));
@@ -52,6 +55,10 @@ public class StartTests
 		Assert.Equal("1/" + (UnityEngine.Object.FindObjectsOfType<workingPoint>().Length - 1), game.uiWorkerCount.text);
 		Assert.InRange(World.Get<shopSlotManager>().buyDuration, 59 - 31 - 1, 59 - 29);
 		Assert.True(game._freeTasks[1].isdone[2]);
+		// A save whose coin array is empty starts from the fixed amount, and coins still change.
+		World.Restart(() => PlayerPrefsX.SetIntArray("res", new int[0]));
+		World.Do("wait 0.5", "call hamburgerManager.uiChange 3", "call hamburgerManager.uiChange 4");
+		Assert.Equal(999999999 - 40, World.Game.resources[0]);
 		World.NoErrors();
 	}
 
@@ -115,6 +122,7 @@ public class StartTests
 
 		World.Do("key Escape", "wait 0.5");
 		Assert.Equal(0, cam.viewid);
+		Assert.Equal(25f, cam.goCameraRoot.transform.position.y, 1);
 		World.Do("mouse 200 360 down", "wait 0.1", "mouse 200 360 up", "wait 0.1");
 		Assert.True(World.Shows("panel hamburgerManager.uiShopResource"));
 		World.Do("call hamburgerManager.uiChange 50", "wait 0.5", "mouse 640 360 down", "wait 0.1", "mouse 640 360 up", "wait 0.1");
