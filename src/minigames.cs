@@ -266,7 +266,7 @@ public class minigames : MonoBehaviour {
             g = Random.Range(0, 4);
             b = Random.Range(0, 4);
         }
-        int t = Random.Range(1, 3);
+        int t = Random.Range(0, 3);
         switch (t)
         {
             case 0:
@@ -315,7 +315,7 @@ public class minigames : MonoBehaviour {
         }
         else
         {
-            PlayerPrefs.SetInt("mini2_rec", 5);
+            PlayerPrefs.SetInt("mini2_rec", 0);
             txt_Best_color.text = (0 + ":" + Fa.faConvert("رکورد"));
         }
 
@@ -687,6 +687,7 @@ public class minigames : MonoBehaviour {
     {
         uiM2Done.SetActive(false);
         camCTRL.audioPlayerFactory.clip = factoryMusic;
+        camCTRL.audioPlayerFactory.Play();
     }
 
     // Update is called once per frame
@@ -899,7 +900,7 @@ public class minigames : MonoBehaviour {
                                     float x = PlayerPrefs.GetFloat("mini8_rec");
                                     if (timer_time < x)
                                     {
-                                        PlayerPrefs.SetFloat("mini8_rec", (int)timer_time);
+                                        PlayerPrefs.SetFloat("mini8_rec", timer_time);
                                         txt_M4rec.text = timer_time.ToString("F1");
                                         txt_M4rec.color = Color.red;
                                         btn_m4Start.interactable  = true;
@@ -976,7 +977,7 @@ public class minigames : MonoBehaviour {
                                 if (!selectedCarChecker.checkfree("f"))
                                     return;
                             }
-                            else if (deltax < -0.1f)
+                            else if (deltax < -0.01f)
                             {
                                 if (!selectedCarChecker.checkfree("b"))
                                     return;

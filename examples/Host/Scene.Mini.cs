@@ -5,7 +5,8 @@
  *   y 155, x 340 (starter), 440 to 840 (rails), 940 (finisher), in front of a board;
  * - production pool (minigame2) and colour mixing (minigame3): buttons and gauges only;
  * - car puzzle (minigame4): a 6 x 6 board seen from above; board cell (x, z) is at screen
- *   (340 + 100 x, 60 + 100 z); the main car lies across row 2, a lorry blocks column 3;
+ *   (340 + 100 x, 60 + 100 z); the main car lies across row 2, a lorry blocks column 3, and a car
+ *   across row 0 sits right behind the lorry;
  * - egg toss: ten baskets 3 apart from x 900 at height 1 (the game moves a passed basket on by
  *   30), each with a solid bottom; a tap shoots the egg into the next basket;
  * - water game: seen by its own camera, world x = 6003 + (screen x - 640) / 100; three drops fall
@@ -91,7 +92,7 @@ public static partial class Scene
 		mini.Cam3 = eye.AddComponent<Camera>();
 		mini.parentPanel = Obj("carBoard", root, -18.8f, 0, -19.83f).transform;
 		mini.cars = Blanks<Sprite>(7, "car");
-		mini.levels = new[] { "0*2*H*2#3*0*V*3", "0*2*H*2#3*0*V*3", "0*2*H*2#3*0*V*3" };
+		mini.levels = new[] { "0*2*H*2#3*0*V*3#4*0*H*2", "0*2*H*2#3*0*V*3#4*0*H*2", "0*2*H*2#3*0*V*3#4*0*H*2" };
 		GameObject car = Prefab(Obj("car"));
 		car.tag = "mini4Slots";
 		car.layer = CarLayer;

@@ -94,6 +94,10 @@ public class MiniGameTests
 		minigames mini = World.Get<minigames>();
 		Transform main = mini.mainCarCTRL;
 		Assert.Equal(new Vector3(1, 0.55f, 2.5f), main.localPosition);
+		// Dragged back slowly, the car behind the lorry stays put.
+		Transform behind = mini.carsSlotList[2].transform;
+		Drag(Enumerable.Range(0, 21).Select(k => (840 - 5 * k) + " 110").ToArray());
+		Assert.Equal(5f, behind.localPosition.x);
 		Drag("440 310", "490 310", "540 310", "590 310", "640 310", "690 310", "740 310");
 		Assert.True(main.localPosition.x <= 2);
 		Drag("690 210", "690 260", "690 310", "690 360", "690 410", "690 460", "690 510");
