@@ -16,7 +16,7 @@ public class ctrl : MonoBehaviour
     void Start()
     {
         string dd = slots[0];
-        sk.skeleton.FindSlot(slots[0].ToString()).SetColor(new Color(0f,0f,0f,0f));
+        sk.skeleton.FindSlot(slots[0]).SetColor(new Color(0f,0f,0f,0f));
         sk.skeleton.FindSlot(slots[0]).SetColor(new Color(0f, 0f, 0f, 0f));
     }
 

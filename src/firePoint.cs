@@ -21,7 +21,7 @@ public class firePoint : MonoBehaviour {
 	}
 	public void reset(){
 		isAvailble=true;
-		flameClone=(GameObject) Instantiate(flame, transform.position+new Vector3(1,.6f,0), Quaternion.identity);
+		flameClone=Instantiate(flame, transform.position+new Vector3(1,.6f,0), Quaternion.identity);
 		flameClone.transform.eulerAngles=new Vector3(-90,0,0);
 	}
 }

@@ -337,7 +337,7 @@ public class hamburgerManager : MonoBehaviour {
 
 
 		for (int i = 0; i < slotsCount; i++) {
-			GameObject slotObject = Instantiate (taskMiniSlot, freeSlotMover.position, Quaternion.identity) as GameObject;
+			GameObject slotObject = Instantiate (taskMiniSlot, freeSlotMover.position, Quaternion.identity);
 			slotObject.SetActive (true);
 			slotObject.transform.parent = freeSlotMover;
 			int positionOffset = (int)slotObject.transform.localPosition.y - 30 - i * 60;
@@ -385,7 +385,7 @@ public class hamburgerManager : MonoBehaviour {
 		forceSlotContent.sizeDelta = new Vector2 (forceSlotContent.sizeDelta.x, (slotsCount+2) * 60);
 
 		for (int i = 0; i < slotsCount; i++) {
-			GameObject slotObject = Instantiate (taskMiniSlot, forceSlotMover.position, Quaternion.identity) as GameObject;
+			GameObject slotObject = Instantiate (taskMiniSlot, forceSlotMover.position, Quaternion.identity);
 			slotObject.SetActive (true);
 			slotObject.transform.parent = forceSlotMover;
 			int positionOffset = (int)slotObject.transform.localPosition.y - 30 - i * 60;
@@ -412,7 +412,7 @@ public class hamburgerManager : MonoBehaviour {
 
 		int offset = forceSlots.Count;
 
-		GameObject slotObjectGift = Instantiate (taskMiniSlot, forceSlotMover.position, Quaternion.identity) as GameObject;
+		GameObject slotObjectGift = Instantiate (taskMiniSlot, forceSlotMover.position, Quaternion.identity);
 		slotObjectGift.SetActive (true);
 		slotObjectGift.transform.parent = forceSlotMover;
 		int positionOffsetGift = (int)slotObjectGift.transform.localPosition.y - 30 - offset * 60;
@@ -500,7 +500,7 @@ public class hamburgerManager : MonoBehaviour {
 		int slotsCount = workers.Count;
 		workerSlotContent.sizeDelta = new Vector2(workerSlotContent.sizeDelta.x,slotsCount*130);
 		for (int i=0; i < slotsCount; i++) {
-			GameObject slotObject = Instantiate(workerSlot,workerSlotMover.position, Quaternion.identity) as GameObject;
+			GameObject slotObject = Instantiate(workerSlot,workerSlotMover.position, Quaternion.identity);
 			slotObject.transform.parent = workerSlotMover;
 			int positionOffset = (int)slotObject.transform.localPosition.x - 61 - i*122;
 			slotObject.transform.localPosition =new Vector3 (35, positionOffset, 0);
@@ -585,7 +585,7 @@ public class hamburgerManager : MonoBehaviour {
 		int slotsCount = 5;
 		offerSlotContent.sizeDelta = new Vector2(offerSlotContent.sizeDelta.x,slotsCount*140);
 		for (int i=0; i < slotsCount; i++) {
-			GameObject slotObject = Instantiate(offerSlot,offerSlotMover.position, Quaternion.identity) as GameObject;
+			GameObject slotObject = Instantiate(offerSlot,offerSlotMover.position, Quaternion.identity);
 			slotObject.transform.parent = offerSlotMover;
 			int positionOffset = (int)slotObject.transform.localPosition.y - 61 - i*122;
 			slotObject.transform.localPosition =new Vector3 (35, positionOffset, 0);
@@ -1601,7 +1601,7 @@ public class hamburgerManager : MonoBehaviour {
 		}
 		int nextlvl =  300 + gameCTRL.level*300;
 		gameCTRL.levelprogress += index;
-		gameCTRL.uiLevelProgress.fillAmount = (float)gameCTRL.levelprogress / (float)nextlvl;
+		gameCTRL.uiLevelProgress.fillAmount = (float)gameCTRL.levelprogress / nextlvl;
 		gameCTRL.uiLevel.text = (gameCTRL.level).ToString ();
 		if (gameCTRL.levelprogress >= nextlvl) {
 			uiNextxpLevel.SetActive (true);
@@ -1613,7 +1613,7 @@ public class hamburgerManager : MonoBehaviour {
 
 			gameCTRL.levelprogress -= nextlvl;
 			nextlvl =  300 + gameCTRL.level*300;
-			gameCTRL.uiLevelProgress.fillAmount = (float)gameCTRL.levelprogress / (float)nextlvl;
+			gameCTRL.uiLevelProgress.fillAmount = (float)gameCTRL.levelprogress / nextlvl;
 			gameCTRL.uiLevel.text = (gameCTRL.level).ToString ();
 
 			StartCoroutine (gameCTRL.checkWhatsnew ());
@@ -1872,7 +1872,7 @@ public class hamburgerManager : MonoBehaviour {
 	IEnumerator doRetire () {
 		camCTRL.folowTarget = workerClassToFire.transform;
 		workerClassToFire.changeState ("happyRetire");
-		GameObject cloneFireWorkes = Instantiate (fireworksObj, workerClassToFire.transform.position + new Vector3 (0, 2, 0), Quaternion.identity) as GameObject;
+		GameObject cloneFireWorkes = Instantiate (fireworksObj, workerClassToFire.transform.position + new Vector3 (0, 2, 0), Quaternion.identity);
 
 		Instantiate (gameCTRL.hamCTRL.part_Spawn, workerClassToFire.transform.position, gameCTRL.hamCTRL.part_Spawn.transform.rotation);
 		yield return new WaitForSeconds (0.5f);

@@ -174,7 +174,7 @@ public class leaderManager : MonoBehaviour
             }
             else
             {
-                GameObject F = (GameObject)Instantiate(
+                GameObject F = Instantiate(
                     profileSlot,
                     SlotMover.transform.position,
                     Quaternion.identity);
@@ -474,7 +474,7 @@ public class leaderManager : MonoBehaviour
                     profile_mail = "null";
                 }
 
-                PlayerPrefs.SetString("pn", input.text.ToString());
+                PlayerPrefs.SetString("pn", input.text);
                 PlayerPrefs.SetString("pm", profile_mail);
                 PlayerPrefs.SetInt("pi", profile_icon);
 
@@ -484,7 +484,7 @@ public class leaderManager : MonoBehaviour
                 noConnect_profile.SetActive(false);
                 wait_Add.SetActive(true);
 
-                StartCoroutine(backMan.Register(input.text.ToString(), profile_mail, profile_icon));
+                StartCoroutine(backMan.Register(input.text, profile_mail, profile_icon));
             }
         }
     }

@@ -197,7 +197,7 @@ public class minigames : MonoBehaviour {
 
             level = Random.Range(1, levels.Length);
             m4LevelIndex.text = level.ToString();
-            string[] carLevels = (levels[level].Split('#')).ToArray();
+            string[] carLevels = levels[level].Split('#');
 
             int t = 0;
             foreach (GameObject g in carsSlotList)
@@ -207,12 +207,12 @@ public class minigames : MonoBehaviour {
 
             foreach (string clv in carLevels)//clv: CarLevelVar
             {
-                GameObject car = Instantiate(carsSlot, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                GameObject car = Instantiate(carsSlot, new Vector3(0, 0, 0), Quaternion.identity);
                 carsSlotList.Add(car);
                 car.transform.SetParent(parentPanel);
 
                 Transform carPos = car.transform;
-                string[] carAttr = (clv.Split('*')).ToArray();
+                string[] carAttr = clv.Split('*');
                 carPos.localScale = new Vector3(.55f, .55f, .55f);
                 car.name = "truck_" + carAttr[2] + carAttr[3] + Random.Range(0,100).ToString();
                 if (carAttr[2] == "H")
@@ -627,7 +627,7 @@ public class minigames : MonoBehaviour {
 
     void M2creatProduct(int index)
     {
-        GameObject p = (GameObject)Instantiate(product[index].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+        GameObject p = Instantiate(product[index].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
         p.GetComponent<Image>().enabled = true;
         p.transform.SetParent(product[index].transform.parent);
         p.GetComponent<RectTransform>().localScale = product[index].localScale;

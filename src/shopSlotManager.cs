@@ -159,7 +159,7 @@ public class shopSlotManager : MonoBehaviour
         }
         catch (Exception e)
         {
-            Debug.Log("unable to save shop: reason:" + e.Message.ToString());
+            Debug.Log("unable to save shop: reason:" + e.Message);
             // The failure is logged and then rethrown, so the caller still receives the exception.
             throw;
         }
