@@ -113,7 +113,6 @@ public class BacktoryManager : MonoBehaviour {
         {
             if (leaderboardResponse.Successful)
             {
-                leaderResult = new List<Backtory.Core.Public.BacktoryLeaderBoard.UserProfile>();
                 leaderResult = leaderboardResponse.Body.UsersProfile;
                 leaderCTRL.createBoard();
             }

@@ -24,7 +24,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
             hamCTRL.addXP(20);
@@ -45,7 +45,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
             hamCTRL.addXP(2);
@@ -55,7 +55,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
             hamCTRL.addXP(4);
@@ -65,7 +65,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
             hamCTRL.addXP(10);
@@ -75,7 +75,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
             hamCTRL.addXP(20);
@@ -85,7 +85,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
             hamCTRL.addXP(40);
@@ -95,7 +95,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
             hamCTRL.addXP(100);
@@ -106,7 +106,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
         }
@@ -115,7 +115,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
         }
@@ -124,7 +124,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
             hamCTRL.addXP(20);
@@ -135,7 +135,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
         }
@@ -144,7 +144,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
             hamCTRL.addXP(10);
@@ -154,7 +154,7 @@ public class TaskManager : MonoBehaviour {
         {
             gameCTRL._freeTasks[workshop].isdone[indx] = true;
             hamCTRL.uiTaskDone_title.text = Fa.faConvert(gameCTRL._freeTasks[workshop].freeT[indx]);
-            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx]; ;
+            hamCTRL.uiTaskDone_reward.text = Fa.faConvert("سکه ") + gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.LastTaskReward = gameCTRL._freeTasks[workshop].RewardfreeT[indx];
             hamCTRL.uiChange(73);
             hamCTRL.addXP(40);

@@ -15,8 +15,6 @@ public class ctrl : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        string dd = slots[0];
-        sk.skeleton.FindSlot(slots[0]).SetColor(new Color(0f,0f,0f,0f));
         sk.skeleton.FindSlot(slots[0]).SetColor(new Color(0f, 0f, 0f, 0f));
     }
 

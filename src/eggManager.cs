@@ -183,17 +183,14 @@ public class eggManager : MonoBehaviour {
 			scn.position = Vector3.Lerp(scn.position,target,.05f);
 			fg.position = Vector3.Lerp(fg.position,target2,.05f);
 			foreach(Transform back in backs){
-				Vector3 bckp = back.position;
 				if(back.position.x<855f)
 					back.localPosition =new Vector3(back.localPosition.x+81.92f,back.localPosition.y,0);
 			}
 			foreach(Transform forg in forgs){
-				Vector3 frgp = forg.position;
 				if(forg.position.x<870f)
 					forg.localPosition =new Vector3(forg.localPosition.x+61.4f,forg.localPosition.y,0);
 			}
 			foreach(Transform basket in baskets){
-				Vector3 bskp = basket.position;
 				if(basket.position.x<889f)
 					basket.localPosition =new Vector3(basket.localPosition.x+30,basket.localPosition.y,0);
 			}

@@ -40,12 +40,9 @@ public class esi : MonoBehaviour
         /// missing from the input leave their fields at default values; for example, an absent rank
         /// reads as 0.
         /// </summary>
-        public mainClass loadFromString(string inputt)
+        public mainClass loadFromString(string json)
         {
-            mainClass thi = new mainClass();
-
-            thi = JsonUtility.FromJson<mainClass>(inputt);
-            return thi;
+            return JsonUtility.FromJson<mainClass>(json);
         }
 
         [System.Serializable]

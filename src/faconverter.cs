@@ -13,8 +13,7 @@ public class faconverter : MonoBehaviour
 
     void Start()
     {
-        string d = Fa.faConvert(txt.text);
-        txt.text = d;
+        txt.text = Fa.faConvert(txt.text);
 
     }
 

@@ -191,7 +191,6 @@ public class fireMan : MonoBehaviour {
 			int firePlaceIndex=-1;
 			int i=0;
 			foreach (var fireObj in fr) {
-				firePoint firePlace=fireObj;
 				float currentDistToFire=Vector3.Distance(transform.position,fireObj.transform.position);
 				if((currentDistToFire<DistToFire)&&(fireObj.isAvailble)){
 					DistToFire=currentDistToFire;
@@ -254,7 +253,6 @@ public class fireMan : MonoBehaviour {
 		int firePlaceIndex=-1;
 		int i=0;
 		foreach (var fireObj in fr) {
-			firePoint firePlace=fireObj;
 			float currentDistToFire=Vector3.Distance(transform.position,fireObj.transform.position);
 			if((currentDistToFire<DistToFire)&&(fireObj.isAvailble)){
 				DistToFire=currentDistToFire;

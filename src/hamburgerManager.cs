@@ -331,7 +331,7 @@ public class hamburgerManager : MonoBehaviour {
 		}
 
 		freeSlotsCTRL = new List<taskSlotManager> ();
-		int slotsCount = gameCTRL._freeTasks [camCTRL.viewid].freeT.Length + 0;
+		int slotsCount = gameCTRL._freeTasks [camCTRL.viewid].freeT.Length;
 
 		freeSlotContent.sizeDelta = new Vector2 (freeSlotContent.sizeDelta.x, slotsCount * 60);
 
@@ -521,8 +521,7 @@ public class hamburgerManager : MonoBehaviour {
 				wsm.Name.text = Fa.faConvert(gameCTRL.family [wsm.workerClass.familyID]) + " " + Fa.faConvert(gameCTRL.female_name [wsm.workerClass.nameID]);
 				wsm.Avatar.sprite = gameCTRL.avatars_female [wsm.workerClass.avatarId];
 			}
-			string jobsh = Fa.faConvert(gameCTRL.factory_name [(int)wsm.workerClass.workshop]);
-			wsm.jobName.text = jobsh;
+			wsm.jobName.text = Fa.faConvert(gameCTRL.factory_name [(int)wsm.workerClass.workshop]);
 			wsm.star.SetActive (wsm.workerClass.isStar);
 
 			slots.Add(slotObject);
@@ -668,7 +667,6 @@ public class hamburgerManager : MonoBehaviour {
 		gameCTRL.lst_worker.Remove (workerClass);
 		int wsh = (int)workerClass.workshop;
 		gameCTRL.factories [wsh].uiClass.WF.Clear ();
-		int newWFCount = gameCTRL.factories [wsh].uiClass.WF.Count;
 		gameCTRL.factories [wsh].uiClass.WF = gameCTRL.lst_worker.Where (x => (int)x.workshop == wsh).ToList();
 		gameCTRL.factoryWorkerCount [wsh]--;
 		Destroy (workerClass.gameObject);

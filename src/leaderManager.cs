@@ -416,7 +416,6 @@ public class leaderManager : MonoBehaviour
             wait.SetActive(true);
             noConnect.SetActive(false);
              
-            int xxx = gameCTRL.level - 2;
             int xx = 0;
             for (int i = 0; i <= gameCTRL.level - 2; i++)
             {

@@ -657,8 +657,7 @@ public class machinManager : MonoBehaviour {
         /// <returns></returns>
         public bool checkLevelWorkerLimit()
         {
-            int workLimit;
-            workLimit = 1;
+            int workLimit = 1;
             if (totalProduct >= 100)
             {
                 workLimit = 2;

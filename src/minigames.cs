@@ -108,7 +108,7 @@ public class minigames : MonoBehaviour {
 
         if (PlayerPrefs.HasKey("mini1_rec"))
         {
-            txt_record.text = txt_record.text = Fa.faConvert("ثانیه ") + " " + PlayerPrefs.GetFloat("mini1_rec").ToString("F1");
+            txt_record.text = Fa.faConvert("ثانیه ") + " " + PlayerPrefs.GetFloat("mini1_rec").ToString("F1");
         }
         else
         {
@@ -121,7 +121,7 @@ public class minigames : MonoBehaviour {
         if (PlayerPrefs.HasKey("mini1_rec"))
         {
             //Check if rec is for minigame 1(rails)
-            txt_record.text = txt_record.text = Fa.faConvert("ثانیه ") + " " + PlayerPrefs.GetFloat("mini1_rec").ToString("F1");
+            txt_record.text = Fa.faConvert("ثانیه ") + " " + PlayerPrefs.GetFloat("mini1_rec").ToString("F1");
         }
         else
         {
@@ -934,8 +934,7 @@ public class minigames : MonoBehaviour {
 
                 if (Dragged)
                 {
-                    Ray ray = new Ray();
-                    ray = Cam3.ScreenPointToRay(Input.mousePosition);
+                    Ray ray = Cam3.ScreenPointToRay(Input.mousePosition);
                     RaycastHit raycasthit;
                     if (Physics.Raycast(ray, out raycasthit) && raycasthit.collider.gameObject.CompareTag("mini4Slots") && selectCarAble)
                     {
@@ -1089,7 +1088,7 @@ public class minigames : MonoBehaviour {
 
         if (minigameIndex == 1 && Active)
         {
-            Vector3 pos = new Vector3(0f, 0f, 0f);
+            Vector3 pos;
 
             if (Input.touchCount == 1)
             {

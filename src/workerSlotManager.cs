@@ -55,9 +55,7 @@ public class workerSlotManager : MonoBehaviour {
 			Avatar.sprite = gameCTRL.avatars_female[selectedWorker.avatarId];
 		}
 		
-		string jName=Fa.faConvert(gameCTRL.factory_name[(int)workerClass.workshop]);
-		
-		jobName.text=jName;
+		jobName.text=Fa.faConvert(gameCTRL.factory_name[(int)workerClass.workshop]);
 		// IndexOf gives -1 when the worker is not in hamCTRL.workers.
 		id=	hamCTRL.workers.IndexOf(workerClass);
 		insName.text=Fa.faConvert(gameCTRL.insure_name[(int)workerClass.insure]);
