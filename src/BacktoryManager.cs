@@ -74,12 +74,12 @@ public class BacktoryManager : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
         List<BacktoryGameEvent.FieldValue> fieldValues = new List<Backtory.Core.Public.BacktoryGameEvent.FieldValue>()
            { new Backtory.Core.Public.BacktoryGameEvent.FieldValue(fieldName, fieldValue) };
-        var bge = new Backtory.Core.Public.BacktoryGameEvent()
+        var gameEvent = new Backtory.Core.Public.BacktoryGameEvent()
         {
             Name = eventName,
             FieldsAndValues = fieldValues,
         };
-        bge.SendInBackground((IBacktoryResponse backtoryResponse) =>
+        gameEvent.SendInBackground((IBacktoryResponse backtoryResponse) =>
         {
             if (backtoryResponse.Successful)
             {
@@ -238,8 +238,8 @@ public class BacktoryManager : MonoBehaviour {
     public IEnumerator getGiftList() {
         yield return new WaitForSeconds(0.1f);
         string serverData = "-1";
-        var noteQuery = new BacktoryQuery("gift");
-        noteQuery.GetInBackground("59a13025e31ebb0001ff38fb", (IBacktoryResponse<Backtory.Core.Public.BacktoryObject> response) =>
+        var giftQuery = new BacktoryQuery("gift");
+        giftQuery.GetInBackground("59a13025e31ebb0001ff38fb", (IBacktoryResponse<Backtory.Core.Public.BacktoryObject> response) =>
         {
             if (response.Successful)
             {
@@ -256,9 +256,9 @@ public class BacktoryManager : MonoBehaviour {
     }
 
     public void setGiftList(string st) {
-        var noteObject = new BacktoryObject("gift");
-        noteObject["data"] = st;
-        noteObject.SaveInBackground(
+        var giftObject = new BacktoryObject("gift");
+        giftObject["data"] = st;
+        giftObject.SaveInBackground(
             (IBacktoryResponse response) => {
                 if (response.Successful)
                     Debug.Log(" successful save. good place for Debug.Log function.");
@@ -269,14 +269,14 @@ public class BacktoryManager : MonoBehaviour {
 
     public IEnumerator updateGiftList(string st) {
         yield return new WaitForSeconds(0.3f);
-        var noteQuery = new BacktoryQuery("gift");
-        noteQuery.GetInBackground("59a13025e31ebb0001ff38fb", (IBacktoryResponse<Backtory.Core.Public.BacktoryObject> response) =>
+        var giftQuery = new BacktoryQuery("gift");
+        giftQuery.GetInBackground("59a13025e31ebb0001ff38fb", (IBacktoryResponse<Backtory.Core.Public.BacktoryObject> response) =>
         {
             if (response.Successful)
             {
-                var noteObject = response.Body;
-                noteObject["data"] = st;
-                noteObject.SaveInBackground((IBacktoryResponse saveResponse) =>
+                var giftObject = response.Body;
+                giftObject["data"] = st;
+                giftObject.SaveInBackground((IBacktoryResponse saveResponse) =>
                 {
                     if (saveResponse.Successful)
                     {

@@ -468,8 +468,8 @@ public class camManager : MonoBehaviour {
 
 						if (touchAccepted)
 						{
-							GameObject capsul = hit.collider.gameObject;
-							string tag = capsul.tag;
+							GameObject hitObject = hit.collider.gameObject;
+							string tag = hitObject.tag;
 							// Unknown tags are ignored. tBuy and tSell open their panels only
 							// while factories[8] is not burning; they also end follow mode and
 							// close the worker and production popups.
@@ -492,13 +492,13 @@ public class camManager : MonoBehaviour {
 									}
 									break;
 								case "tExtinguisher":
-									clickFireExting(capsul);
+									clickFireExting(hitObject);
 									break;
 								case "tWorker":
 									clickWorker(hit.collider.gameObject);
 									break;
 								case "tMachin":
-									clickMachin(capsul);
+									clickMachin(hitObject);
 									break;
 								case "tRes":
 									hamCTRL.uiChange(65);
@@ -507,7 +507,7 @@ public class camManager : MonoBehaviour {
 									hamCTRL.uiChange(780);
 									break;
 								case "tUnit":
-									capsul.GetComponent<Machin>().activation();
+									hitObject.GetComponent<Machin>().activation();
 									break;
 							}
 						}
@@ -662,20 +662,20 @@ public class camManager : MonoBehaviour {
 
 
 
-	public void clickFireExting(GameObject capsul){
-		fireManager fManager = capsul.GetComponent<fireManager>();
+	public void clickFireExting(GameObject hitObject){
+		fireManager fManager = hitObject.GetComponent<fireManager>();
 		fManager.activate();
 	}
 
 	/// <summary>
 	/// Opens the worker popup only while the picker is hidden.
 	/// </summary>
-	public void clickWorker(GameObject capsul){
+	public void clickWorker(GameObject hitObject){
 
 
 		if(!picker.activeSelf){
 			tut7 =true;
-			worker wManager = capsul.GetComponent<worker>();
+			worker wManager = hitObject.GetComponent<worker>();
 			hamCTRL.showPupupWorkerDirect(wManager);
 		}
 
@@ -687,7 +687,7 @@ public class camManager : MonoBehaviour {
 	/// once hamCTRL.tut9 is set. A tap on another machine while the panel is open closes it rather
 	/// than switching to that machine.
 	/// </summary>
-	public void clickMachin(GameObject capsul){
+	public void clickMachin(GameObject hitObject){
 		if(hamCTRL.currentMachin && hamCTRL.currentMachin.uiClass.isFire){return;}
 		if(gameCTRL.isTut && hamCTRL.tut9){
 			tut14 = true;
@@ -697,7 +697,7 @@ public class camManager : MonoBehaviour {
 		}
 		showMachine = !showMachine;
 		if(showMachine){
-			machinManager machManager = capsul.GetComponent<machinManager>();
+			machinManager machManager = hitObject.GetComponent<machinManager>();
 			currentMachin = machManager;
 			hamCTRL.showProduction(currentMachin, true);
 

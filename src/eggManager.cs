@@ -117,8 +117,8 @@ public class eggManager : MonoBehaviour {
 			i= 0;
 		foreach(Transform basketAnim in basketsAnim){
 			Animation anim = basketAnim.GetComponent<Animation>();
-				string nm = "anim_basket"+(i+1).ToString();
-				anim[nm].speed = 1;
+				string clipName = "anim_basket"+(i+1).ToString();
+				anim[clipName].speed = 1;
 				i++;
 		}
 		remine=3;
@@ -317,8 +317,8 @@ public class eggManager : MonoBehaviour {
 		foreach(Transform basketAnim in basketsAnim){
 			
 			Animation anim = basketAnim.GetComponent<Animation>();
-			string nm = "anim_basket"+(i+1).ToString();
-			anim[nm].speed = basketSpeed;
+			string clipName = "anim_basket"+(i+1).ToString();
+			anim[clipName].speed = basketSpeed;
 			i++;
 		}
 	}

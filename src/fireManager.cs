@@ -54,13 +54,13 @@ public class fireManager : MonoBehaviour {
 		busy=false;
 	}
 	public void activate(){
-		bool flag=false;
+		bool isBurning=false;
 		foreach(firePoint fire in fp){
-			if(fire.isAvailble){ flag=true; }
+			if(fire.isAvailble){ isBurning=true; }
 		}
-		Debug.Log (flag);
+		Debug.Log (isBurning);
 		if(busy==false){
-			if(flag){
+			if(isBurning){
 				myFireman.gameObject.SetActive(true);
 				myFireman.fireExting=transform;
 				myFireman.agent.SetDestination(myFireman.fireExting.position);

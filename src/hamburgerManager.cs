@@ -601,24 +601,24 @@ public class hamburgerManager : MonoBehaviour {
 			int nameIndex = Random.Range (0, 70);
 			int familyIndex = Random.Range (0, 70);
 			int proffID = 1;
-			bool MaleFemaleR = Random.value > 0.5f ? false : true;
-			int AvatrsListCount = Random.Range (0, gameCTRL.avatars_male.Count - maleOffset);
+			bool isMan = Random.value > 0.5f ? false : true;
+			int avatarIndex = Random.Range (0, gameCTRL.avatars_male.Count - maleOffset);
 			osm.nameID = nameIndex;
 			osm.familyID = familyIndex;
 			osm.proffID = proffID;
-			osm.id = AvatrsListCount;
-			osm.isMan = MaleFemaleR;
-			osm.isStar = checkIsStar (nameIndex, familyIndex, MaleFemaleR);
+			osm.id = avatarIndex;
+			osm.isMan = isMan;
+			osm.isStar = checkIsStar (nameIndex, familyIndex, isMan);
 			osm.star.SetActive (osm.isStar);
 			osm.proff.text= Fa.faConvert(gameCTRL.proff_name [proffID - 1]);
 
 			osm.Family.text= Fa.faConvert(gameCTRL.family [familyIndex]);
-			if (MaleFemaleR) {
+			if (isMan) {
 				osm.Name.text=Fa.faConvert(gameCTRL.family [familyIndex]) + " " + Fa.faConvert(gameCTRL.male_name [nameIndex]);
-				osm.face.sprite = gameCTRL.avatars_male [AvatrsListCount];
+				osm.face.sprite = gameCTRL.avatars_male [avatarIndex];
 			} else {
 				osm.Name.text = Fa.faConvert(gameCTRL.family [familyIndex]) + " " + Fa.faConvert(gameCTRL.female_name [nameIndex]);
-				osm.face.sprite = gameCTRL.avatars_female [AvatrsListCount];
+				osm.face.sprite = gameCTRL.avatars_female [avatarIndex];
 			}
 
 			offerSlots.Add(slotObject);

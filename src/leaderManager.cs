@@ -153,11 +153,11 @@ public class leaderManager : MonoBehaviour
             (float)tableSize * 50);
         if (listSlots.Count > 0)
         {
-            foreach (GameObject F in listSlots)
+            foreach (GameObject slotObject in listSlots)
             {
-                if (F)
+                if (slotObject)
                 {
-                    Destroy(F);
+                    Destroy(slotObject);
                 }
             }
         }
@@ -174,26 +174,26 @@ public class leaderManager : MonoBehaviour
             }
             else
             {
-                GameObject F = Instantiate(
+                GameObject slotObject = Instantiate(
                     profileSlot,
                     SlotMover.transform.position,
                     Quaternion.identity);
 
-                F.SetActive(true);
+                slotObject.SetActive(true);
 
-                F.transform.parent = SlotMover;
+                slotObject.transform.parent = SlotMover;
 
-                int XX = (int)F.transform.localPosition.y - 30 - (index * 50);
-                F.transform.localPosition = new Vector3(400, XX, 0);
-                F.transform.localScale = new Vector3(1, 1, 1);
+                int positionOffset = (int)slotObject.transform.localPosition.y - 30 - (index * 50);
+                slotObject.transform.localPosition = new Vector3(400, positionOffset, 0);
+                slotObject.transform.localScale = new Vector3(1, 1, 1);
 
-                leaderSlot leader = F.GetComponent<leaderSlot>();
+                leaderSlot leader = slotObject.GetComponent<leaderSlot>();
                 
                 
                 leader.setSlotConfig(index + 1, profile.Scores[0], profile.UserBriefProfile.UserName, avatarSprite);
 
                 index += 1;
-                listSlots.Add(F);
+                listSlots.Add(slotObject);
             }
         }
         wait.SetActive(false);
@@ -416,16 +416,16 @@ public class leaderManager : MonoBehaviour
             wait.SetActive(true);
             noConnect.SetActive(false);
              
-            int xx = 0;
+            int levelSum = 0;
             for (int i = 0; i <= gameCTRL.level - 2; i++)
             {
-                xx += i;
+                levelSum += i;
             }
-            if (xx < 0)
+            if (levelSum < 0)
             {
-                xx = 0;
+                levelSum = 0;
             }
-            profile_xp= ((gameCTRL.level-1) * 600) + (xx * 300)+ gameCTRL.levelprogress;
+            profile_xp= ((gameCTRL.level-1) * 600) + (levelSum * 300)+ gameCTRL.levelprogress;
             
             uiLeader.SetActive(true);
             StartCoroutine(backMan.LoginMain(gameCTRL.resources[0], profile_xp));

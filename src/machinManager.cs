@@ -434,7 +434,7 @@ public class machinManager : MonoBehaviour {
 
         public void calculateDuration(bool isStart)
         {
-            float tmp = durationToEnd;
+            float savedDuration = durationToEnd;
             float dFix = 0;
             if (D > 0)
             {
@@ -455,7 +455,7 @@ public class machinManager : MonoBehaviour {
             }
             else
             {
-                durationToEnd = tmp;
+                durationToEnd = savedDuration;
             }
         }
 

@@ -199,20 +199,20 @@ public class minigames : MonoBehaviour {
             m4LevelIndex.text = level.ToString();
             string[] carLevels = levels[level].Split('#');
 
-            int t = 0;
+            int carIndex = 0;
             foreach (GameObject g in carsSlotList)
             {
                 Destroy(g);
             }
 
-            foreach (string clv in carLevels)//clv: CarLevelVar
+            foreach (string carLevel in carLevels)
             {
                 GameObject car = Instantiate(carsSlot, new Vector3(0, 0, 0), Quaternion.identity);
                 carsSlotList.Add(car);
                 car.transform.SetParent(parentPanel);
 
                 Transform carPos = car.transform;
-                string[] carAttr = clv.Split('*');
+                string[] carAttr = carLevel.Split('*');
                 carPos.localScale = new Vector3(.55f, .55f, .55f);
                 car.name = "truck_" + carAttr[2] + carAttr[3] + Random.Range(0,100).ToString();
                 if (carAttr[2] == "H")
@@ -236,7 +236,7 @@ public class minigames : MonoBehaviour {
 
                 }
 
-                if (t == 0)
+                if (carIndex == 0)
                 {
                     car.GetComponent<SpriteRenderer>().sprite = cars[0];
                     mainCarCTRL = car.transform;
@@ -245,7 +245,7 @@ public class minigames : MonoBehaviour {
 
                 car.GetComponent<BoxCollider>().size = new Vector3(1.5f, 1.5f * int.Parse(carAttr[3]), .2f);
 
-                t++;
+                carIndex++;
             }
             mini4Active = true;
             btn_m4Start.interactable = false;
@@ -266,8 +266,8 @@ public class minigames : MonoBehaviour {
             g = Random.Range(0, 4);
             b = Random.Range(0, 4);
         }
-        int t = Random.Range(0, 3);
-        switch (t)
+        int zeroChannel = Random.Range(0, 3);
+        switch (zeroChannel)
         {
             case 0:
                 r = 0;
@@ -508,9 +508,9 @@ public class minigames : MonoBehaviour {
             anm.speed = 1;
         }
 
-        foreach (Image win in workerGages)
+        foreach (Image gage in workerGages)
         {
-            win.fillAmount = 0;
+            gage.fillAmount = 0;
         }
         foreach(GameObject hrv in btn_harvest)
         {
@@ -627,14 +627,14 @@ public class minigames : MonoBehaviour {
 
     void M2creatProduct(int index)
     {
-        GameObject p = Instantiate(product[index].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
-        p.GetComponent<Image>().enabled = true;
-        p.transform.SetParent(product[index].transform.parent);
-        p.GetComponent<RectTransform>().localScale = product[index].localScale;
-        p.GetComponent<RectTransform>().localEulerAngles = product[index].localEulerAngles;
-        p.GetComponent<RectTransform>().localPosition = (product[index].localPosition) + new Vector3(0, ((7*productCount[index])-1), 0);
+        GameObject newProduct = Instantiate(product[index].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+        newProduct.GetComponent<Image>().enabled = true;
+        newProduct.transform.SetParent(product[index].transform.parent);
+        newProduct.GetComponent<RectTransform>().localScale = product[index].localScale;
+        newProduct.GetComponent<RectTransform>().localEulerAngles = product[index].localEulerAngles;
+        newProduct.GetComponent<RectTransform>().localPosition = (product[index].localPosition) + new Vector3(0, ((7*productCount[index])-1), 0);
 
-        product_list[productCount[index] + (index * 10) - 1] = p;
+        product_list[productCount[index] + (index * 10) - 1] = newProduct;
         if (productCount[index] == 10)
         {
             workerGages[index].color = Color.red;
@@ -702,9 +702,8 @@ public class minigames : MonoBehaviour {
             if (timer_time > 60f)
             {
                 tvDim.SetActive(true);
-                int c, a;
-                c = 0;
-                a = 0;
+                int chairReward = 0;
+                int coinReward = 0;
                 foreach (GameObject hrv in btn_harvest)
                 {
                     hrv.SetActive(false);
@@ -713,13 +712,13 @@ public class minigames : MonoBehaviour {
                 btn_M2Start.SetActive(true);
                 mini2Active = false;
                 txt_M2Time.text = Fa.faConvert("پایان");
-                c += M2_product;
-                a += M2_product;
+                chairReward += M2_product;
+                coinReward += M2_product;
                 //--------
                 if(M2_product > M2_product_record)
                 {
-                    c += M2_product;
-                    a += M2_product * 5;
+                    chairReward += M2_product;
+                    coinReward += M2_product * 5;
                     txt_M2rec.text = M2_product.ToString();
                     PlayerPrefs.SetInt("mini3_rec", M2_product);
                     txt_M2Time.text = Fa.faConvert("رکورد جدید");
@@ -733,12 +732,12 @@ public class minigames : MonoBehaviour {
                     anm.SetInteger("workState", 0);
                     anm.speed = 1;
                 }
-                camCTRL.gameCTRL.resources[3] += c;
-                gameCTRL.refreshCoin(a);
+                camCTRL.gameCTRL.resources[3] += chairReward;
+                gameCTRL.refreshCoin(coinReward);
                 camCTRL.hamCTRL.refreshProductionResource(2);
-                txt_M2coinReward.text = a.ToString();
+                txt_M2coinReward.text = coinReward.ToString();
                 uiM2Done.SetActive(true);
-                txt_M2chairReward.text = c.ToString();      
+                txt_M2chairReward.text = chairReward.ToString();      
                 foreach (GameObject pr in product_list)
                 {
                     if (pr != null)
@@ -897,8 +896,8 @@ public class minigames : MonoBehaviour {
                             {
                                 if (PlayerPrefs.HasKey("mini8_rec"))
                                 {
-                                    float x = PlayerPrefs.GetFloat("mini8_rec");
-                                    if (timer_time < x)
+                                    float record = PlayerPrefs.GetFloat("mini8_rec");
+                                    if (timer_time < record)
                                     {
                                         PlayerPrefs.SetFloat("mini8_rec", timer_time);
                                         txt_M4rec.text = timer_time.ToString("F1");
@@ -1203,16 +1202,16 @@ public class minigames : MonoBehaviour {
                             minigameStart = false;
                             bestTime = timer_time;
                             sawPlayer.Stop();
-                            bool win = false;
+                            bool railLeft = false;
                             foreach (minigame1Rail rl in rails)
                             {
                                 if (rl.gameObject.tag == "miniGameRail")
                                 {
-                                    win = true;
+                                    railLeft = true;
                                 }
                             }
 
-                            if (!win)
+                            if (!railLeft)
                             {
                                 if (bestTime < PlayerPrefs.GetFloat("mini1_rec"))
                                 {

@@ -95,12 +95,12 @@ public class worker : MonoBehaviour {
 	public Image restIcon_fill;
 	public Sprite[] restSprites;
 
-	WaitForSeconds delayTalk7;
+	WaitForSeconds delayTalk;
 	WaitForSeconds delayFast = new WaitForSeconds(2);
 	WaitForSeconds delayRest1 = new WaitForSeconds(1);
 
 	void Start (){
-		delayTalk7 = new WaitForSeconds (Random.Range(4f, 8f));
+		delayTalk = new WaitForSeconds (Random.Range(4f, 8f));
 
 		mentalIconImg = mentalIcon.GetComponent<Image> ();
 
@@ -135,7 +135,7 @@ public class worker : MonoBehaviour {
 	public IEnumerator showTalk()
 	{
 
-		yield return delayTalk7;
+		yield return delayTalk;
 		if (!mentalUI.activeSelf && mentalRate >= 100 && state == stateEnum.work ) {
 			mentalUI.SetActive(true);
 			isTalking = true;
@@ -144,7 +144,7 @@ public class worker : MonoBehaviour {
 			mentalText.text = gameCTRL.talks[Random.Range(0,gameCTRL.talks.Length)];
 		}
 
-		yield return delayTalk7;
+		yield return delayTalk;
 		mentalIconImg.enabled = true;
 		isTalking = false;
 		if (mentalRate >= 100) {
@@ -438,7 +438,7 @@ public class worker : MonoBehaviour {
 		anim.SetInteger("workState" , 10);
 		anim.SetFloat("speed" , 2);
 		agent.speed=0;
-		yield return delayTalk7;
+		yield return delayTalk;
 		state = stateEnum.work;
 		anim.SetInteger("workState" , 0);
 		yield return new WaitForSeconds(0.1f);
@@ -677,8 +677,8 @@ public class worker : MonoBehaviour {
 
 	public void changeClotes(int index){
 		if (index < clotes.Length) {
-			SkinnedMeshRenderer[] s = this.GetComponentsInChildren<SkinnedMeshRenderer> ();
-			foreach (SkinnedMeshRenderer child in s) {
+			SkinnedMeshRenderer[] renderers = this.GetComponentsInChildren<SkinnedMeshRenderer> ();
+			foreach (SkinnedMeshRenderer child in renderers) {
 				if (isMan) {
 					child.material = clotes [index];
 				} else {
