@@ -3,7 +3,7 @@ using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 36 to 39: the store, push, the character helpers and the effects, in the scene.</summary>
+/// <summary>The store, push, the character helpers and the effects, in the scene.</summary>
 public class HelperTests
 {
 	[Fact]

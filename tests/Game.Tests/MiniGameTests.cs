@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 25 to 30: the six mini-games played on typed input.</summary>
+/// <summary>The six mini-games played on typed input.</summary>
 public class MiniGameTests
 {
 	static void Drag(params string[] points)

@@ -4,7 +4,7 @@ using Backtory.Core.Public;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 31 and 32: gift codes and leaderboards through the online server stand-in.</summary>
+/// <summary>Gift codes and leaderboards through the online server stand-in.</summary>
 public class OnlineTests
 {
 	// A 13-character code whose check characters match: type 25 (5000 coins).

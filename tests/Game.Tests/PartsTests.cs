@@ -3,7 +3,7 @@ using Spine;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 33-35: the leaderboard JSON, Persian text and the Spine parts used by the scene.</summary>
+/// <summary>The leaderboard JSON, Persian text and the Spine parts used by the scene.</summary>
 public class PartsTests
 {
 	[Fact]

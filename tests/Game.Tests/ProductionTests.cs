@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 10 to 13, 17, 18 and 21: production and picking, rush, fire, factory insurance, tasks, XP, daily pay.</summary>
+/// <summary>Production and picking, rush, fire, factory insurance, tasks, XP, daily pay.</summary>
 public class ProductionTests
 {
 	static machinManager Workshop1WithWorker()

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 14, 15, 16 and 22: buying and selling by truck, the specials, the tutorial.</summary>
+/// <summary>Buying and selling by truck, the specials, the tutorial.</summary>
 public class ShopTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1, 2, 3, 19, 20 and 23: the start, saving, the new-game reset, views, the machine panel, menus.</summary>
+/// <summary>The start, saving, the new-game reset, views, the machine panel, menus.</summary>
 public class StartTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 4 to 9 and 24: hiring, the workers list and detail, moving, insurance, dismissal, rest, retirement.</summary>
+/// <summary>Hiring, the workers list and detail, moving, insurance, dismissal, rest, retirement.</summary>
 public class WorkerTests
 {
 	[Fact]

@@ -77,7 +77,7 @@ public static class Play
 		World.Do("wait 1", "call hamburgerManager.uiChange 25", "call hamburgerManager.uiChange 67", "wait 1");
 	}
 
-	/// <summary>Job 4's path: workers list tab, offers (-40), first offer, workshop, insurance, hire.</summary>
+	/// <summary>The hire path: workers list tab, offers (-40), first offer, workshop, insurance, hire.</summary>
 	public static void Hire(int workshop, int insure)
 	{
 		World.Do("call hamburgerManager.uiChange 3", "call hamburgerManager.uiChange 4", "call offerSlotManager.OnClick",
