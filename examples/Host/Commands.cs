@@ -81,7 +81,7 @@ public static class Commands
 			case "mouse":
 				{
 					Vector3 at = new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture), 0);
-					bool? pressed = words.Length > 3 ? words[3] == "down" : (bool?)null;
+					bool? pressed = words.Length > 3 ? words[3] == "down" : null;
 					Input.SetMouse(at, pressed);
 					break;
 				}

@@ -67,7 +67,7 @@ public class HelperTests
 		Vector3 centre = World.Get<CFX_Demo_RotateCamera>().rotationCenter.position;
 		Vector3 before = orbit.position;
 		float angle = gear.localEulerAngles.z;
-		GameObject fireworks = (GameObject)Object.Instantiate(World.Ham.fireworksObj, new Vector3(100, 2, 0), Quaternion.identity);
+		GameObject fireworks = Object.Instantiate(World.Ham.fireworksObj, new Vector3(100, 2, 0), Quaternion.identity);
 		ParticleSystem spark = fireworks.GetComponentsInChildren<ParticleSystem>()[0];
 		Assert.False(spark.enableEmission);
 		World.Do("wait 0.05");
